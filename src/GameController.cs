@@ -1688,8 +1688,7 @@ public class GameController : MonoBehaviour
         if (distance > _wallDistance.Buttom)
         {
             tempAngle = Mathf.CeilToInt(Mathf.Acos(_wallDistance.Buttom / distance) * Mathf.Rad2Deg);
-            // The bottom arc (slot 3) is widened by warningAngle only on its lower bound.
-            tempWarningAngle = new Vector2(270 - warningAngle - tempAngle, 270 + tempAngle);
+            tempWarningAngle = new Vector2(270 - warningAngle - tempAngle, 270 + warningAngle + tempAngle);
             da.dangerousAngles[3] = tempWarningAngle;
             dangerous++;
         }
@@ -2336,8 +2335,7 @@ public class GameController : MonoBehaviour
     //connect search
     private void rootSearch(BallDesc desc)
     {
-        // The recursion stops at null, visited and core cells. Empty type 0 cells are still walked
-        // and marked, so only type -1 stops the spread.
+        // The recursion stops at null, visited, empty and core cells.
         if (desc == null)
         {
             return;
@@ -2346,7 +2344,7 @@ public class GameController : MonoBehaviour
         {
             return;
         }
-        if (desc.type == -1)
+        if (desc.type == -1 || desc.type == 0)
         {
             return;
         }
@@ -2507,7 +2505,7 @@ public class GameController : MonoBehaviour
                          });
                         // Cut-off balls start one after another, 0.03 s apart.
                         tween.SetDelay(count1 * deltaTimeBetweenTwoTween);
-                        tweenSeq.Join(tween);
+                        seq.Join(tween);
                         count1++;
                     }
                     // Every unconnected cell becomes -1, even one with no object, so it is not

@@ -54,8 +54,6 @@ public class SupplementBall : MonoBehaviour
            }
            else
            {
-            // These bands do not mirror the positive side: -140 falls in the -145 to -105 band,
-            // and -175 exactly matches no branch.
             if(angle>=-15&&angle<0f)
            {GameController.Instance.SupplementBallToDiamond(gameObject,new Vector2(22,GameController.Instance.centerLine));}
            else if(angle>=-45 && angle<-15)
@@ -64,11 +62,11 @@ public class SupplementBall : MonoBehaviour
            {GameController.Instance.SupplementBallToDiamond(gameObject,new Vector2(21,GameController.Instance.centerLine+2));}
            else if(angle>=-105 && angle<-75)
            {GameController.Instance.SupplementBallToDiamond(gameObject,new Vector2(20,GameController.Instance.centerLine+2));}
-           else if(angle>=-145 && angle<-105)
+           else if(angle>=-135 && angle<-105)
            {GameController.Instance.SupplementBallToDiamond(gameObject,new Vector2(19,GameController.Instance.centerLine+2));}
-           else if(angle>=-175 && angle<-145)
+           else if(angle>=-165 && angle<-135)
            {GameController.Instance.SupplementBallToDiamond(gameObject,new Vector2(19,GameController.Instance.centerLine+1));}
-           else if(angle<-175)
+           else if(angle<-165)
            {GameController.Instance.SupplementBallToDiamond(gameObject,new Vector2(18,GameController.Instance.centerLine));}
            }
 

@@ -7,9 +7,8 @@ public class TestMovement : MonoBehaviour {
 
 	public void MoveOnClick()
     {
-		// Only the second assignment remains after this call, so offsetMin ends at (1, 1).
 		go.transform.GetComponent<RectTransform> ().offsetMin = Vector2.zero;
-		go.transform.GetComponent<RectTransform> ().offsetMin = Vector2.one;
+		go.transform.GetComponent<RectTransform> ().offsetMax = Vector2.one;
 	}
 
 
