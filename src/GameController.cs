@@ -281,6 +281,7 @@ public class GameController : MonoBehaviour
         // out, plus half a unit. Balls past this radius are cleared when the player revives.
         dangerousDisOnResurection = getLocalPosFromColAndRow(27, centerLine).magnitude + 0.5f;
         InitUI();
+        InitScrollBar();
         newSetUp();
         fectchBalls(startWaitBallCut);
         StartStageEvent();

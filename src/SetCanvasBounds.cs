@@ -61,7 +61,16 @@ public class SetCanvasBounds : MonoBehaviour {
 
     void ApplySafeArea(Rect area)
     {
-      
+        if (changemodel == ChangeModel.CUSTOM)
+        {
+            CustomMaker();
+            return;
+        }
+        RectTransform rect = GetComponent<RectTransform>();
+        Vector2 screen = new Vector2(Screen.width, Screen.height);
+        Vector2 min = area.position, max = area.position + area.size;
+        rect.anchorMin = new Vector2(min.x / screen.x, min.y / screen.y);
+        rect.anchorMax = new Vector2(max.x / screen.x, max.y / screen.y);
     }
     void CustomMaker()
     {

@@ -1,0 +1,13 @@
+// Stand-in for Unity's AspectRatioFitter: keeps its mode; lays nothing out.
+using UnityEngine.EventSystems;
+
+namespace UnityEngine.UI
+{
+    public class AspectRatioFitter : UIBehaviour
+    {
+        public enum AspectMode { None, WidthControlsHeight, HeightControlsWidth, FitInParent, EnvelopeParent }
+
+        public AspectMode aspectMode;
+        public float aspectRatio = 1;
+    }
+}

@@ -1,0 +1,14 @@
+// Stand-in for Unity's Bounds: an axis-aligned box given by center and size.
+namespace UnityEngine
+{
+    public struct Bounds
+    {
+        public Vector3 center, size;
+
+        public Bounds(Vector3 center, Vector3 size) { this.center = center; this.size = size; }
+
+        public Vector3 extents => size * 0.5f;
+        public Vector3 min => center - extents;
+        public Vector3 max => center + extents;
+    }
+}

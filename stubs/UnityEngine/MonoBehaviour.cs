@@ -1,0 +1,22 @@
+// Stand-in for Unity's MonoBehaviour: script base; its messages are found by name, coroutines run in the frame loop.
+using System.Collections;
+
+namespace UnityEngine
+{
+    public class MonoBehaviour : Behaviour
+    {
+        internal bool awoken, onEnabled, started, live;
+
+        public Coroutine StartCoroutine(IEnumerator routine) => Engine.StartCoroutine(this, routine);
+
+        public void StopCoroutine(Coroutine routine)
+        {
+            if (routine != null) routine.done = true;
+        }
+
+        public void StopCoroutine(IEnumerator routine) => Engine.StopCoroutines(this, routine);
+        public void StopAllCoroutines() => Engine.StopCoroutines(this, null);
+
+        public static void print(object message) => Debug.Log(message);
+    }
+}

@@ -1,0 +1,9 @@
+// Stand-in for Unity's UI Text: a label's string.
+namespace UnityEngine.UI
+{
+    public class Text : Graphic
+    {
+        public string text = "";
+        public int fontSize = 14;
+    }
+}

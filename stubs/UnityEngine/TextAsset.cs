@@ -1,0 +1,9 @@
+// Stand-in for Unity's TextAsset: a text file from Resources.
+namespace UnityEngine
+{
+    public sealed class TextAsset : Object
+    {
+        public string text { get; internal set; }
+        public byte[] bytes => System.Text.Encoding.UTF8.GetBytes(text);
+    }
+}
