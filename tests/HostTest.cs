@@ -1,0 +1,46 @@
+using System;
+using System.IO;
+using UnityEngine;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+/// <summary>
+/// Each test starts the program afresh from the host's scenes: no saved data, simulated time from
+/// zero and fixed random draws. Commands are the host's typed commands.
+/// </summary>
+public abstract class HostTest : IDisposable
+{
+    static HostTest() { Scenes.RegisterAll(); }
+
+    protected HostTest()
+    {
+        Player.PrefsFile = Path.Combine(Path.GetTempPath(), "bubble-test-" + Guid.NewGuid().ToString("N") + ".prefs");
+        Player.Reset();
+        UnityEngine.Random.InitState(1);
+        ApplicationModel.levels = null;
+        ApplicationModel.currentLevel = null;
+        ApplicationModel.debug = false;
+        ApplicationModel.remindUserCannotNext = false;
+        ApplicationModel.GetStarNumOfLevels();
+        ApplicationModel.GetItemCount();
+        ApplicationModel.GetChallengeTimesOfLevels();
+        ApplicationModel.GetSettingData();
+        Player.LoadScene("Loading");
+    }
+
+    public void Dispose()
+    {
+        Player.Reset();
+        File.Delete(Player.PrefsFile);
+    }
+
+    protected static void Run(params string[] commands)
+    {
+        foreach (string command in commands) Commands.Run(command);
+    }
+
+    protected static bool Logged(string text) => Player.Log.Exists(line => line.Contains(text));
+
+    protected static GameObject Find(string path) => Player.Find(path);
+}
