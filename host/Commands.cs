@@ -25,7 +25,7 @@ public static class Commands
                     Player.Touch(new Vector2(F(a[1]), F(a[2])), a.Length == 4 ? F(a[3]) : 0.2f); return;
                 case "click" when a.Length == 3: Player.Click(new Vector2(F(a[1]), F(a[2]))); return;
                 case "scroll" when a.Length >= 3:
-                    if (!Player.Scroll(pathBeforeLast, F(a[a.Length - 1]))) Player.Print("No ScrollRect at " + pathBeforeLast);
+                    if (!Player.Scroll(pathBeforeLast, F(a[a.Length - 1]))) Player.Print("No ScrollRect or Scrollbar at " + pathBeforeLast);
                     Player.Frame(); return;
                 case "wait" when a.Length == 2: Player.Run(F(a[1])); return;
                 case "show":

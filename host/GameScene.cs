@@ -166,8 +166,8 @@ public static class GameScene
         Btn("Store", Stretch("Shop", res, -1080), () => ui.ShowWins(WindowName.STORE), 0, -400, 400, 150);
 
         p = Panel(wins, WindowName.FAIL);
-        Btn("Replay", p, gc.RePlay, 0, 0, 400, 150);
-        Btn("Home", p, gc.BackToSelectPage, 0, -200, 400, 150);
+        Btn("Replay", p, () => { gc.LogEventOnFail(); gc.RePlay(); }, 0, 0, 400, 150);
+        Btn("Home", p, () => { gc.LogEventOnFail(); gc.BackToSelectPage(); }, 0, -200, 400, 150);
         Btn("Store", p, () => ui.ShowWins(WindowName.STORE), 0, -400, 400, 150);
 
         p = Panel(wins, "GetItemWindowAfterPurchase");

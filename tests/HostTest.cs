@@ -40,6 +40,14 @@ public abstract class HostTest : IDisposable
         foreach (string command in commands) Commands.Run(command);
     }
 
+    /// <summary>Plays a level as the map's button does, and waits until shooting is unlocked.</summary>
+    protected static void StartLevel(int levelId)
+    {
+        ApplicationModel.currentLevel = ApplicationModel.levels[levelId - 1];
+        Player.LoadScene("Game");
+        Run("wait 6");
+    }
+
     protected static bool Logged(string text) => Player.Log.Exists(line => line.Contains(text));
 
     protected static GameObject Find(string path) => Player.Find(path);

@@ -121,8 +121,10 @@ namespace UnityEngine
         internal static void Step(float dt)
         {
             Engine.bodies.RemoveAll(b => b.destroyed);
-            foreach (var b in Engine.bodies.ToArray())
-                if (b.simulated && !b.destroyed && b.go.activeInHierarchy && !b.go.IsPrefab) b.Step(dt);
+            // A dynamic body moves on its own, as in Unity: its world pose is not carried by a moving parent's body.
+            var moving = Engine.bodies.FindAll(b => b.simulated && !b.destroyed && b.go.activeInHierarchy && !b.go.IsPrefab);
+            var poses = moving.ConvertAll(b => (b.transform.position, b.transform.WorldAngle));
+            for (int i = 0; i < moving.Count; i++) moving[i].Step(dt, poses[i].position, poses[i].WorldAngle);
 
             Engine.colliders.RemoveAll(c => c.destroyed);
             var cols = new List<(Collider2D c, Vector2 min, Vector2 max, Rigidbody2D rb)>();

@@ -54,8 +54,10 @@ namespace UnityEngine
             else torque += t;
         }
 
-        internal void Step(float dt)
+        internal void Step(float dt, Vector3 position, float angle)
         {
+            if (!isKinematic) transform.rotation = Quaternion.Euler(0, 0, angle);
+            if (!isKinematic) transform.position = position;
             if (!isKinematic)
             {
                 velocity += Physics2D.gravity * gravityScale * dt;
