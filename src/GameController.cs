@@ -1087,7 +1087,7 @@ public class GameController : MonoBehaviour
                 {
                     continue;
                 }
-                if (tempBallDesc.type == -1)
+                if (tempBallDesc.type == -1 || tempBallDesc.go == null)
                 {
                     continue;
                 }
