@@ -14,8 +14,6 @@ public static class Build
         return go;
     }
 
-    public static T Add<T>(string name, Transform parent = null) where T : Component => Obj(name, parent).AddComponent<T>();
-
     // UI object centred on its parent: anchoredPosition (x, y), size (w, h).
     public static RectTransform UI(string name, Transform parent, float x = 0, float y = 0, float w = 100, float h = 100, params Type[] comps)
     {
@@ -40,8 +38,6 @@ public static class Build
         return rt;
     }
 
-    public static T C<T>(Component c) where T : Component => c.GetComponent<T>() ?? c.gameObject.AddComponent<T>();
-
     public static Text Label(string name, Transform parent, string text = "", float x = 0, float y = 0, float w = 200, float h = 60)
     {
         var t = UI(name, parent, x, y, w, h).gameObject.AddComponent<Text>();
@@ -49,12 +45,8 @@ public static class Build
         return t;
     }
 
-    public static Image Img(string name, Transform parent, string sprite = null, float x = 0, float y = 0, float w = 100, float h = 100)
-    {
-        var i = UI(name, parent, x, y, w, h).gameObject.AddComponent<Image>();
-        if (sprite != null) i.sprite = Sprite(sprite);
-        return i;
-    }
+    public static Image Img(string name, Transform parent, float x = 0, float y = 0, float w = 100, float h = 100) =>
+        UI(name, parent, x, y, w, h).gameObject.AddComponent<Image>();
 
     // Button with an Image (and an optional Text child "Text").
     public static Button Btn(string name, Transform parent, UnityAction onClick, float x = 0, float y = 0, float w = 200, float h = 100, string label = null)
@@ -67,8 +59,6 @@ public static class Build
     }
 
     public static Sprite Sprite(string path) => Resources.Load<Sprite>(path);
-
-    public static void Set(object target, string field, object value) => Player.Set(target, field, value);
 
     public static void Set(object target, params (string field, object value)[] fields)
     {
@@ -88,13 +78,31 @@ public static class Build
     }
 
     // Root canvas (RectTransform) with CanvasScaler and AspectRatioFitter, 1080x1920.
-    public static RectTransform Canvas(string name = "Canvas")
-    {
-        var rt = UI(name, null, 0, 0, 1080, 1920, typeof(CanvasScaler), typeof(AspectRatioFitter));
-        return rt;
-    }
+    public static RectTransform Canvas(string name = "Canvas") => UI(name, null, 0, 0, 1080, 1920, typeof(CanvasScaler), typeof(AspectRatioFitter));
 
     public static GameObject Inactive(GameObject go) { go.SetActive(false); return go; }
 
     public static GameObject Prefab(GameObject go) { Player.MakePrefab(go); return go; }
+
+    // A window object holding one panel, off-screen to the left.
+    public static Transform Panel(Transform wins, string name, string panel = "Panel") => Stretch(panel, Stretch(name, wins), -1080);
+
+    // The store window, the same in both scenes.
+    public static void Store(Transform wins, UnityAction close)
+    {
+        var p = Panel(wins, WindowName.STORE);
+        int k = 0;
+        foreach (var c in new[] { 5, 10, 25, 100 })
+            Btn("Buy" + c, p, () => IAPManager.instance.PurchaseProduct("get" + c + "items"), 0, 300 - 200 * k++, 400, 150, "+" + c);
+        Btn("Close", p, close, 400, 600);
+    }
+
+    // The window showing the items bought, the same in both scenes.
+    public static void Purchased(Transform wins, UnityAction<string> hide)
+    {
+        var p = Panel(wins, "GetItemWindowAfterPurchase");
+        Btn("Close", p, () => hide("GetItemWindowAfterPurchase"), 400, 600);
+        Label("Num", UI("Laser", p, -200, 0, 200, 200));
+        Label("Num", UI("Resurrection", p, 200, 0, 200, 200));
+    }
 }

@@ -29,9 +29,9 @@ public static class Commands
                     Player.Frame(); return;
                 case "wait" when a.Length == 2: Player.Run(F(a[1])); return;
                 case "show":
-                    var s = Player.Show(rest).TrimEnd('\n', '\r');
+                    var s = Player.Show(rest);
                     if (s.Length == 0 && rest != null) s = rest + " | inactive";
-                    if (s.Length > 0) foreach (var l in s.Split('\n')) Player.Print(l.TrimEnd('\r'));
+                    if (s.Length > 0) foreach (var l in s.Split('\n')) Player.Print(l);
                     return;
             }
             Player.Print("Unknown command: " + line);

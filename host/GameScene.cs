@@ -127,7 +127,7 @@ public static class GameScene
         var starsOnWin = UI("StarsOnWin", root, 0, -100, 0, 0);
         for (int i = 0; i < 6; i++)
         {
-            var s = Img("Star", Inactive(UI("Pivot" + i, starsOnWin, 0, 0, 0, 0).gameObject).transform, null, 0, 0, 100, 100);
+            var s = Img("Star", Inactive(UI("Pivot" + i, starsOnWin, 0, 0, 0, 0).gameObject).transform);
             s.transform.localScale = Vector3.one * 0.25f;
             s.gameObject.AddComponent<Animator>().enabled = false;
         }
@@ -142,15 +142,11 @@ public static class GameScene
         Btn("Home", p, ui.OnClickHomeButInPause, 0, 0, 400, 150);
         Btn("Restart", p, ui.OnClickRestartInPause, 0, -200, 400, 150);
 
-        p = Panel(wins, WindowName.STORE);
-        int k = 0;
-        foreach (var c in new[] { 5, 10, 25, 100 })
-            Btn("Buy" + c, p, () => IAPManager.instance.PurchaseProduct("get" + c + "items"), 0, 300 - 200 * k++, 400, 150, "+" + c);
-        Btn("Close", p, ui.OnClickStoreCloseBut, 400, 600);
+        Store(wins, ui.OnClickStoreCloseBut);
 
         p = Panel(wins, "WinWindow");
         var passed = Label("Level", p, "", 0, 300, 600, 100);
-        var icon = Img("Icon", Inactive(UI("Reward", p, 0, 100, 300, 150).gameObject).transform, null, 0, 0, 100, 100);
+        var icon = Img("Icon", Inactive(UI("Reward", p, 0, 100, 300, 150).gameObject).transform);
         Btn("Next", p, gc.NextLevel, 0, -100, 400, 150);
         Btn("Replay", p, gc.RePlay, -250, -300, 200, 150);
         Btn("Home", p, gc.BackToSelectPage, 250, -300, 200, 150);
@@ -170,10 +166,7 @@ public static class GameScene
         Btn("Home", p, () => { gc.LogEventOnFail(); gc.BackToSelectPage(); }, 0, -200, 400, 150);
         Btn("Store", p, () => ui.ShowWins(WindowName.STORE), 0, -400, 400, 150);
 
-        p = Panel(wins, "GetItemWindowAfterPurchase");
-        Btn("Close", p, () => ui.HideWins("GetItemWindowAfterPurchase"), 400, 600);
-        Label("Num", UI("Laser", p, -200, 0, 200, 200));
-        Label("Num", UI("Resurrection", p, 200, 0, 200, 200));
+        Purchased(wins, ui.HideWins);
         foreach (var b in wins.GetComponentsInChildren<Button>(true)) b.enabled = false;
 
         var sceneChange = LoadingScene.SceneChangePanel(root, true);
@@ -201,7 +194,7 @@ public static class GameScene
     // A laser piece or the arrow body: grows to the right from the origin.
     static GameObject Piece(string name, Transform parent)
     {
-        var rt = (RectTransform)Img(name, parent, null, 0, 0, 300, 60).transform;
+        var rt = (RectTransform)Img(name, parent, 0, 0, 300, 60).transform;
         rt.pivot = new Vector2(0, 0.5f);
         return rt.gameObject;
     }
@@ -211,12 +204,10 @@ public static class GameScene
     {
         var rt = UI(name, parent, -250, y, 400, 40, typeof(Image));
         var sb = rt.gameObject.AddComponent<Scrollbar>();
-        Img("Handle", rt, null, 0, 0, 80, 40);
+        Img("Handle", rt, 0, 0, 80, 40);
         Label("Text", rt, label + 0.5f, 0, 0, 400, 40);
         sb.value = 0.5f;
         sb.onValueChanged.AddListener(changed);
         return sb;
     }
-
-    static Transform Panel(Transform wins, string name) => Stretch("Panel", Stretch(name, wins), -1080);
 }

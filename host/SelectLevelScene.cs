@@ -1,4 +1,3 @@
-using System;
 using UnityEngine;
 using UnityEngine.UI;
 using static Build;
@@ -25,16 +24,15 @@ public static class SelectLevelScene
         scroll.viewport = map;
         var levels = Stretch("Levels", content);
         var ui = levels.gameObject.AddComponent<UIControllerOnSeletPage>();
-        int n = Math.Max(34, ApplicationModel.levels?.Count ?? 0);
-        for (int i = 0; i < n; i++)
+        for (int i = 0; i < ApplicationModel.levels.Count; i++)
         {
-            var b = Btn("Level" + (i + 1), levels, null, i % 2 == 0 ? -200 : 200, 0, 150, 150);
+            var b = Btn("Level" + (i + 1), levels, null, 0, 0, 150, 150);
             var rt = (RectTransform)b.transform;
             rt.anchorMin = rt.anchorMax = new Vector2(0.5f, 0);
             rt.anchoredPosition = new Vector2(i % 2 == 0 ? -200 : 200, 150 + i * 180);
             Label("Text", rt, (i + 1).ToString()).gameObject.AddComponent<Outline>();
             var fills = UI("fills", UI("stars", rt, 0, -90, 150, 50));
-            for (int j = 0; j < 3; j++) Inactive(Img("Fill" + (j + 1), fills, null, (j - 1) * 50, 0, 45, 45).gameObject);
+            for (int j = 0; j < 3; j++) Inactive(Img("Fill" + (j + 1), fills, (j - 1) * 50, 0, 45, 45).gameObject);
         }
         var div = UI("Dividing", content, 0, 2034, 1080, 200, typeof(Image));
         Label("Text", UI("Locked", div));
@@ -49,7 +47,7 @@ public static class SelectLevelScene
         var needMore = Label("NeedMore", top, "", 0, -80, 400, 60);
         var remindBox = UI("Remind", canvas, 0, 0, 600, 120, typeof(Animation));
         var remind = Label("Text", remindBox);
-        var meteor = Prefab(Img("Meteor", null, null, 0, 0, 100, 100).gameObject);
+        var meteor = Prefab(Img("Meteor", null).gameObject);
         Set(ui, ("btnDeActive", UnityEngine.Sprite.Create("btnDeActive", 150, 150)), ("totalStarNum", totalStars), ("laserNum", laser),
             ("resurrectionNum", res), ("needMoreStarToUnlockLevels", needMore), ("dividingPanel", div.gameObject),
             ("meteorPrefab", meteor), ("remindUserStarNotEnough", remind));
@@ -75,21 +73,17 @@ public static class SelectLevelScene
         Btn("Rate", p, slm.OnClickRateBut, 0, 0);
         Btn("Contact", p, slm.OnClickContactBut, 0, -200);
 
-        p = Panel(wins, "Store");
-        int k = 0;
-        foreach (var c in new[] { 5, 10, 25, 100 })
-            Btn("Buy" + c, p, () => IAPManager.instance.PurchaseProduct("get" + c + "items"), 0, 300 - 200 * k++, 400, 150, "+" + c);
-        Btn("Close", p, slm.OnClickStoreCloseBut, 400, 600);
+        Store(wins, slm.OnClickStoreCloseBut);
 
         p = Panel(wins, "TurnTablePanel");
-        var turnTable = Img("Turntable", p, null, 0, 100, 800, 800).transform;
+        var turnTable = Img("Turntable", p, 0, 100, 800, 800).transform;
         Btn("GetButton", p, slm.OnClickTurnTable, 0, -500);
         Btn("CloseButton", p, () => slm.HideWins("TurnTablePanel"), 400, 600);
 
         var secMask = Inactive(Stretch("SecMask", wins, 0, typeof(Image)).gameObject);
 
         p = Panel(wins, "GetItemWin");
-        var icon = Img("win_icon", p, null, 0, 100, 300, 300);
+        var icon = Img("win_icon", p, 0, 100, 300, 300);
         Btn("CloseButton", p, slm.OnClickCloseTable, 0, -300);
 
         p = Panel(wins, "ItemCountDown", "win");
@@ -98,17 +92,12 @@ public static class SelectLevelScene
         Btn("CloseButton", p, slm.OnClickCloseOnItemCountDown, 400, 600);
         Btn("WaitingClose", p, slm.OnClickLotteryWaitingCloseBut, -400, 600);
 
-        p = Panel(wins, "GetItemWindowAfterPurchase");
-        Btn("Close", p, () => slm.HideWins("GetItemWindowAfterPurchase"), 400, 600);
-        Label("Num", UI("Laser", p, -200, 0, 200, 200));
-        Label("Num", UI("Resurrection", p, 200, 0, 200, 200));
+        Purchased(wins, slm.HideWins);
+        foreach (var b in wins.GetComponentsInChildren<Button>(true)) b.enabled = false;
 
         var sceneChange = LoadingScene.SceneChangePanel(canvas, true);
         Set(slm, ("canvas", canvas.gameObject), ("windows", wins), ("mask", mask), ("secMask", secMask), ("musicSwitch", music),
             ("turnTable", turnTable), ("GetItemWinIcon", icon), ("nextGetItemTime", nextTime), ("nextGetItemTime2", nextTime2),
             ("SceneChangedAnima", sceneChange));
     }
-
-    // A window object holding one panel, off-screen to the left.
-    static Transform Panel(Transform wins, string name, string panel = "Panel") => Stretch(panel, Stretch(name, wins), -1080);
 }

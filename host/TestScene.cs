@@ -10,8 +10,8 @@ public static class TestScene
         Cam();
         var canvas = Canvas();
         var tm = canvas.gameObject.AddComponent<TestMovement>();
-        var go = Img("Go", canvas, null, 0, 300, 300, 300);
-        Set(tm, "go", go.gameObject);
+        var go = Img("Go", canvas, 0, 300, 300, 300);
+        Set(tm, ("go", go.gameObject));
         Btn("Move", canvas, tm.MoveOnClick, 0, -600, 300, 120, "MOVE");
         var target = Obj("Target", null, typeof(BoxCollider2D), typeof(TestOnMouthDown));
         target.GetComponent<BoxCollider2D>().size = new Vector2(2, 2);

@@ -37,47 +37,25 @@ public static class ApplicationModel
     const string LevelFile = "levels";
     const string StarKey = "starNumOfLevels", ItemKey = "itemCount", ChallengeKey = "challengeTimesOfLevels";
     const string SettingKey = "mySetting", InertiaKey = "mycenterInertia";
-    const string SfxBus = "sfx";
 
     public static bool debug;
     public static bool remindUserCannotNext;
     public static event Action LaserCountChangedEvent;
     public static event Action ResurrectionCountChangedEvent;
 
+    public static Level currentLevel;
     static List<Level> _levels;
-    static Level _currentLevel;
     static List<int> _starNumOfLevels;
     static List<int> _challengeTimesOfLevels;
     static ItemCount _itemCount;
     static Setting _mySetting;
     static CenterInertia _mycenterInertia;
-    static GameObject audioHolder;
-    static readonly Dictionary<string, AudioSource> buses = new Dictionary<string, AudioSource>();
+    static AudioSource sfx, hum;
 
     public static List<Level> levels
     {
-        get
-        {
-            if (_levels == null)
-            {
-                TextAsset file = Resources.Load<TextAsset>(LevelFile);
-                if (file != null) _levels = JsonConvert.DeserializeObject<List<Level>>(file.text);
-                else Debug.LogError("level file Resources/" + LevelFile + " is missing");
-            }
-            return _levels;
-        }
+        get { return _levels ?? (_levels = JsonConvert.DeserializeObject<List<Level>>(Resources.Load<TextAsset>(LevelFile).text)); }
         set { _levels = value; }
-    }
-
-    // Defaults to the first level when a scene is entered without choosing one.
-    public static Level currentLevel
-    {
-        get
-        {
-            if (_currentLevel == null && levels != null && levels.Count > 0) _currentLevel = levels[0];
-            return _currentLevel;
-        }
-        set { _currentLevel = value; }
     }
 
     // Best stars of each cleared level, in level order; its Count is the number of cleared levels.
@@ -88,10 +66,9 @@ public static class ApplicationModel
     public static Setting mySetting { get { if (_mySetting == null) GetSettingData(); return _mySetting; } }
     public static CenterInertia mycenterInertia { get { if (_mycenterInertia == null) _mycenterInertia = Load(InertiaKey, new CenterInertia()); return _mycenterInertia; } }
 
-    static T Load<T>(string key, T fallback) where T : class
+    static T Load<T>(string key, T fallback)
     {
-        if (!PlayerPrefs.HasKey(key)) return fallback;
-        return JsonConvert.DeserializeObject<T>(PlayerPrefs.GetString(key)) ?? fallback;
+        return PlayerPrefs.HasKey(key) ? JsonConvert.DeserializeObject<T>(PlayerPrefs.GetString(key)) : fallback;
     }
 
     static void Save(string key, object value)
@@ -107,8 +84,7 @@ public static class ApplicationModel
     public static void GetChallengeTimesOfLevels()
     {
         _challengeTimesOfLevels = Load(ChallengeKey, new List<int>());
-        int count = levels != null ? levels.Count : 0;
-        while (_challengeTimesOfLevels.Count < count) _challengeTimesOfLevels.Add(0);
+        while (_challengeTimesOfLevels.Count < levels.Count) _challengeTimesOfLevels.Add(0);
     }
 
     public static void ReStoreStarNumOfLevels() { Save(StarKey, starNumOfLevels); }
@@ -129,41 +105,31 @@ public static class ApplicationModel
     {
         ItemName item = UnityEngine.Random.Range(0, 2) == 0 ? ItemName.Laser : ItemName.Resurrection;
         AddItems(item, 1);
-        ReStoreItemCount();
-        Changed(item);
-        if (StatisticsController.Instance != null) StatisticsController.Instance.GetProp(from, item.ToString(), 1);
+        StatisticsController.Instance.GetProp(from, item.ToString(), 1);
         return item == ItemName.Laser ? 1 : 2;
     }
 
     public static void GetItemsThroughPurchase(string from, int count)
     {
-        AddItems(ItemName.Laser, count);
-        AddItems(ItemName.Resurrection, count);
-        ReStoreItemCount();
-        Changed(ItemName.Laser);
-        Changed(ItemName.Resurrection);
-        if (StatisticsController.Instance == null) return;
-        StatisticsController.Instance.GetProp(from, ItemName.Laser.ToString(), count);
-        StatisticsController.Instance.GetProp(from, ItemName.Resurrection.ToString(), count);
+        foreach (ItemName item in new[] { ItemName.Laser, ItemName.Resurrection })
+        {
+            AddItems(item, count);
+            StatisticsController.Instance.GetProp(from, item.ToString(), count);
+        }
     }
 
     public static void UseItem(ItemName item)
     {
         AddItems(item, -1);
-        ReStoreItemCount();
-        Changed(item);
-        if (StatisticsController.Instance != null)
-            StatisticsController.Instance.UseProp(currentLevel != null ? currentLevel.levelId : 0, item.ToString(), 1);
+        StatisticsController.Instance.UseProp(currentLevel.levelId, item.ToString(), 1);
     }
 
+    // Changes the count, saves it and raises the item's count-changed event.
     static void AddItems(ItemName item, int count)
     {
         if (item == ItemName.Laser) itemCount.laserCount += count;
         else itemCount.resurectionCount += count;
-    }
-
-    static void Changed(ItemName item)
-    {
+        ReStoreItemCount();
         Action handler = item == ItemName.Laser ? LaserCountChangedEvent : ResurrectionCountChangedEvent;
         if (handler != null) handler();
     }
@@ -173,41 +139,30 @@ public static class ApplicationModel
     {
         if (!mySetting.musicIsOn) return;
         AudioClip clip = Resources.Load<AudioClip>("Sound/" + name);
-        if (clip == null)
+        if (name != SoundName.LASER_HUM2)
         {
-            Debug.LogWarning("sound " + name + " is missing");
+            Source(ref sfx).PlayOneShot(clip);
             return;
         }
-        if (name == SoundName.LASER_HUM2)
-        {
-            AudioSource hum = Bus(SoundName.BUS_LASER_HUM);
-            hum.clip = clip;
-            hum.loop = true;
-            hum.Play();
-        }
-        else
-        {
-            Bus(SfxBus).PlayOneShot(clip);
-        }
+        Source(ref hum).clip = clip;
+        hum.loop = true;
+        hum.Play();
     }
 
+    // The only bus the game stops is the laser hum's.
     public static void StopSoundByBus(string bus)
     {
-        AudioSource source;
-        if (buses.TryGetValue(bus, out source) && source != null) source.Stop();
+        if (hum != null) hum.Stop();
     }
 
-    static AudioSource Bus(string bus)
+    static AudioSource Source(ref AudioSource source)
     {
-        AudioSource source;
-        if (buses.TryGetValue(bus, out source) && source != null) return source;
-        if (audioHolder == null)
+        if (source == null)
         {
-            audioHolder = new GameObject("AudioManager");
-            UnityEngine.Object.DontDestroyOnLoad(audioHolder);
+            GameObject go = new GameObject("AudioSource");
+            UnityEngine.Object.DontDestroyOnLoad(go);
+            source = go.AddComponent<AudioSource>();
         }
-        source = audioHolder.AddComponent<AudioSource>();
-        buses[bus] = source;
         return source;
     }
 }

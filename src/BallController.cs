@@ -22,8 +22,7 @@ public class BallController : MonoBehaviour
         set
         {
             dangerous = value;
-            Transform warning = transform.Find("warning");
-            if (warning != null) warning.gameObject.SetActive(value);
+            transform.Find("warning").gameObject.SetActive(value);
         }
     }
 }

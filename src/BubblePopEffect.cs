@@ -4,23 +4,19 @@ using UnityEngine;
 /// <summary>A one-shot particle effect: plays, then removes its object.</summary>
 public class BubblePopEffect : MonoBehaviour
 {
-    [SerializeField] float popTime = 1f;
-    [SerializeField] float starFallTime = 2f;
-
     public void ShowEffect()
     {
-        StartCoroutine(PlayAndDestroy(popTime));
+        StartCoroutine(PlayAndDestroy(1f));
     }
 
     public void ShowStarFallEffect()
     {
-        StartCoroutine(PlayAndDestroy(starFallTime));
+        StartCoroutine(PlayAndDestroy(2f));
     }
 
     IEnumerator PlayAndDestroy(float time)
     {
-        ParticleSystem particles = GetComponent<ParticleSystem>();
-        if (particles != null) particles.Play();
+        GetComponent<ParticleSystem>().Play();
         yield return new WaitForSeconds(time);
         Destroy(gameObject);
     }

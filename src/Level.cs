@@ -9,7 +9,7 @@ using System.Collections.Generic;
 public class Level
 {
     public int levelId;
-    public int centerRow = 20;
+    public int centerRow;
     public int suppCnt;
     public int startCnt;
     public bool fix;

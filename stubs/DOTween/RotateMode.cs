@@ -1,5 +1,5 @@
-// Stand-in for DOTween's RotateMode (Fast: the shortest way; FastBeyond360: straight to the angle, past 360).
+// Stand-in for DOTween's RotateMode: FastBeyond360, straight to the angle, whole turns included (the only mode the game uses).
 namespace DG.Tweening
 {
-    public enum RotateMode { Fast, FastBeyond360 }
+    public enum RotateMode { FastBeyond360 }
 }

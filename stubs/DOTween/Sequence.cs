@@ -16,17 +16,10 @@ namespace DG.Tweening
             return this;
         }
 
-        internal override void Begin() { }
-
         internal override bool Run(float time, float dt)
         {
             foreach (var t in tweens.ToArray()) t.Step(dt);
             return tweens.TrueForAll(t => t.dead);
-        }
-
-        internal override void JumpToEnd()
-        {
-            foreach (var t in tweens.ToArray()) t.Kill(true);
         }
 
         internal override void Stop()

@@ -28,36 +28,26 @@ namespace DG.Tweening
 
         public static Tweener DOScale(this Transform t, float end, float d) => t.DOScale(new Vector3(end, end, end), d);
         public static Tweener DOScale(this Transform t, Vector3 end, float d) => To(t, d, () => t.localScale, v => t.localScale = v, end);
-        public static Tweener DOLocalMove(this Transform t, Vector3 end, float d, bool snapping = false) =>
-            To(t, d, () => t.localPosition, v => t.localPosition = v, end);
+        public static Tweener DOLocalMove(this Transform t, Vector3 end, float d) => To(t, d, () => t.localPosition, v => t.localPosition = v, end);
         public static Tweener DOLocalMoveX(this Transform t, float end, float d) => Axis(t, d, true, Vector3.right, end);
         public static Tweener DOLocalMoveY(this Transform t, float end, float d) => Axis(t, d, true, Vector3.up, end);
         public static Tweener DOMoveY(this Transform t, float end, float d) => Axis(t, d, false, Vector3.up, end);
 
-        public static Tweener DORotate(this Transform t, Vector3 end, float d, RotateMode mode = RotateMode.Fast) =>
-            Rotate(t, end, d, mode, () => t.eulerAngles, v => t.eulerAngles = v);
-        public static Tweener DOLocalRotate(this Transform t, Vector3 end, float d, RotateMode mode = RotateMode.Fast) =>
-            Rotate(t, end, d, mode, () => t.localEulerAngles, v => t.localEulerAngles = v);
+        // FastBeyond360: straight from the current angles to the given ones, whole turns included.
+        public static Tweener DORotate(this Transform t, Vector3 end, float d, RotateMode mode) => To(t, d, () => t.eulerAngles, v => t.eulerAngles = v, end);
+        public static Tweener DOLocalRotate(this Transform t, Vector3 end, float d, RotateMode mode) =>
+            To(t, d, () => t.localEulerAngles, v => t.localEulerAngles = v, end);
 
-        // (2D: Fast takes the short way about z.) FastBeyond360 goes straight from the current angles to the given ones, whole turns included.
-        static Tweener Rotate(Transform t, Vector3 end, float d, RotateMode mode, Func<Vector3> get, Action<Vector3> set) =>
-            new Tweener(t, d, () =>
-            {
-                Vector3 a = get(), b = end;
-                if (mode == RotateMode.Fast) b.z = a.z + (((b.z - a.z) % 360f + 540f) % 360f - 180f);
-                return e => set(Lerp(a, b, e));
-            });
-
-        public static Tweener DOPunchPosition(this Transform t, Vector3 punch, float d, int vibrato = 10, float elasticity = 1, bool snapping = false) =>
+        public static Tweener DOPunchPosition(this Transform t, Vector3 punch, float d, int vibrato, float elasticity, bool snapping) =>
             Punch(t, punch, d, vibrato, elasticity, () => t.localPosition, v => t.localPosition = v);
-        public static Tweener DOPunchScale(this Transform t, Vector3 punch, float d, int vibrato = 10, float elasticity = 1) =>
+        public static Tweener DOPunchScale(this Transform t, Vector3 punch, float d, int vibrato, float elasticity) =>
             Punch(t, punch, d, vibrato, elasticity, () => t.localScale, v => t.localScale = v);
 
         // Swings toward punch, back past the start (scaled by elasticity), each smaller, and ends at the start.
         static Tweener Punch(Transform t, Vector3 punch, float d, int vibrato, float elasticity, Func<Vector3> get, Action<Vector3> set)
         {
             int n = Math.Max(2, (int)(vibrato * d));
-            var tw = new Tweener(t, d, () =>
+            return new Tweener(t, d, () =>
             {
                 Vector3 a = get();
                 return e =>
@@ -68,8 +58,6 @@ namespace DG.Tweening
                     set(a + punch * f);
                 };
             });
-            tw.ease = Ease.Linear;
-            return tw;
         }
 
         public static Tweener DOFade(this Image i, float end, float d) =>

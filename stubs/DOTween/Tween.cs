@@ -7,49 +7,37 @@ namespace DG.Tweening
     public abstract class Tween
     {
         internal UnityEngine.Object target;
-        internal float duration, delay;
+        internal float delay;
         double elapsed; // double, so that 60 frames make a whole second
         internal Ease ease = Ease.OutQuad;
         internal EaseFunction easeFunction;
         internal Action onComplete, onPlay;
         internal Sequence parent;
-        internal bool started, dead;
+        internal bool dead;
+        bool started;
         readonly int born = Time.frameCount;
 
-        internal Tween() { }
-
-        internal abstract void Begin();
+        internal virtual void Begin() { }
         internal abstract bool Run(float time, float dt);
-        internal abstract void JumpToEnd();
         internal virtual void Stop() => dead = true;
-
-        bool Lost => !ReferenceEquals(target, null) && target == null;
 
         // One frame; a tween waits for the frame after the one it was made in.
         internal void Step(float dt)
         {
             if (dead || born == Time.frameCount) return;
-            if (Lost) { Stop(); return; }
+            if (!ReferenceEquals(target, null) && target == null) { Stop(); return; }
             elapsed += dt;
             if (elapsed < delay) return;
             try
             {
                 if (!started) { started = true; Begin(); Call(onPlay); }
-                if (!dead && Run((float)(elapsed - delay), dt)) Finish();
+                if (Run((float)(elapsed - delay), dt)) { Stop(); Call(onComplete); }
             }
             catch (Exception) { Stop(); } // like DOTween's safe mode: a broken target ends the tween quietly
         }
 
-        public void Kill(bool complete = false)
-        {
-            if (dead) return;
-            if (!complete || Lost) { Stop(); return; }
-            try { if (!started) { started = true; Begin(); } JumpToEnd(); }
-            catch (Exception) { }
-            Finish();
-        }
-
-        void Finish() { Stop(); Call(onComplete); }
+        // The game only kills without completing.
+        public void Kill(bool complete) => Stop();
 
         static void Call(Action a)
         {

@@ -5,6 +5,7 @@ namespace DG.Tweening
 {
     public class Tweener : Tween
     {
+        readonly float duration;
         readonly Func<Action<float>> setup;
         Action<float> apply;
 
@@ -25,15 +26,12 @@ namespace DG.Tweening
             return p >= 1f;
         }
 
-        internal override void JumpToEnd() => apply(Eased(1f, duration));
-
         float Eased(float p, float time)
         {
             if (easeFunction != null) return easeFunction(time, duration, 1.70158f, 0f);
             float q = 1f - p;
             switch (ease)
             {
-                case Ease.Linear: return p;
                 case Ease.InSine: return 1f - MathF.Cos(p * MathF.PI / 2f);
                 case Ease.OutSine: return MathF.Sin(p * MathF.PI / 2f);
                 case Ease.InCubic: return p * p * p;

@@ -12,14 +12,12 @@ namespace EasyMobile
 
         public static bool IsInitialized() => RuntimeManager.IsInitialized();
 
-        public static IAPProduct[] GetAllIAPProducts()
-        {
-            TextAsset list = Resources.Load<TextAsset>("products");
-            return list == null ? new IAPProduct[0] : JsonSerializer.Deserialize<IAPProduct[]>(list.text);
-        }
+        public static IAPProduct[] GetAllIAPProducts() => JsonSerializer.Deserialize<IAPProduct[]>(Resources.Load<TextAsset>("products").text);
 
-        // As an app store on this machine: nobody pays, so every purchase fails.
-        public static void Purchase(IAPProduct product) => PurchaseFailed?.Invoke(product);
+        // As an app store on this machine: nobody pays, so every purchase fails, answered on the next frame as a store's would be.
+        public static void Purchase(IAPProduct product) => new GameObject("StoreAnswer").AddComponent<StoreAnswer>().product = product;
+
+        internal static void Fail(IAPProduct product) => PurchaseFailed?.Invoke(product);
 
         // For tests only: the store reports the product as paid.
         public static void CompletePurchaseForTest(IAPProduct product) => PurchaseCompleted?.Invoke(product);

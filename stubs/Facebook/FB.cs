@@ -12,7 +12,7 @@ namespace Facebook.Unity
         {
             IsInitialized = true;
             Player.Print("Facebook: Init");
-            onInitComplete?.Invoke();
+            onInitComplete();
         }
 
         public static void ActivateApp() => Player.Print("Facebook: ActivateApp");

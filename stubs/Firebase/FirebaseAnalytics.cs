@@ -8,8 +8,6 @@ namespace Firebase.Analytics
     {
         public const string EventLogin = "login";
 
-        public static void LogEvent(string name) => LogEvent(name, new Parameter[0]);
-
         public static void LogEvent(string name, params Parameter[] parameters) =>
             Player.Print("Analytics: " + name + string.Concat(parameters.Select(p => " " + p.Name + "=" + p.Value)));
     }

@@ -2,31 +2,23 @@
 using System;
 using System.IO;
 using System.Net;
-using System.Text;
 using System.Threading.Tasks;
 
 public class LevelServer
 {
-    readonly int port;
     readonly string file;
-    HttpListener listener;
-
-    public LevelServer(int port, string file)
-    {
-        this.port = port;
-        this.file = file;
-    }
+    readonly HttpListener listener = new HttpListener();
 
     // Any host name on the port, so a request sent through http_proxy=http://127.0.0.1:PORT reaches it.
+    public LevelServer(int port, string file)
+    {
+        this.file = file;
+        listener.Prefixes.Add("http://*:" + port + "/");
+    }
+
     public void Start()
     {
-        foreach (string host in new[] { "+", "*" })
-        {
-            listener = new HttpListener();
-            listener.Prefixes.Add("http://" + host + ":" + port + "/");
-            try { listener.Start(); break; }
-            catch (HttpListenerException) when (host == "+") { listener.Close(); }
-        }
+        listener.Start();
         Task.Run(Serve);
     }
 
@@ -39,19 +31,13 @@ public class LevelServer
             HttpListenerContext c;
             try { c = await listener.GetContextAsync(); }
             catch (Exception) { return; }
-            try { Answer(c); }
+            try
+            {
+                if (c.Request.Url.AbsolutePath != "/api/bubble.json") { c.Response.StatusCode = 404; c.Response.Close(); continue; }
+                c.Response.ContentType = "application/json";
+                c.Response.Close(File.ReadAllBytes(file), true);
+            }
             catch (Exception) { c.Response.Abort(); }
         }
-    }
-
-    void Answer(HttpListenerContext c)
-    {
-        bool found = c.Request.HttpMethod == "GET" && c.Request.Url.AbsolutePath == "/api/bubble.json";
-        byte[] body = found ? File.ReadAllBytes(file) : Encoding.UTF8.GetBytes("not found");
-        c.Response.StatusCode = found ? 200 : 404;
-        c.Response.ContentType = found ? "application/json" : "text/plain";
-        c.Response.ContentLength64 = body.Length;
-        c.Response.OutputStream.Write(body, 0, body.Length);
-        c.Response.Close();
     }
 }

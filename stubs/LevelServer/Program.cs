@@ -2,12 +2,6 @@
 using System;
 using System.Threading;
 
-if (args.Length != 2 || !int.TryParse(args[0], out int port))
-{
-    Console.Error.WriteLine("usage: LevelServer PORT FILE");
-    return 1;
-}
-new LevelServer(port, args[1]).Start();
-Console.WriteLine("Level server: http://*:" + port + "/api/bubble.json serves " + args[1]);
+new LevelServer(int.Parse(args[0]), args[1]).Start();
+Console.WriteLine("Level server: http://*:" + args[0] + "/api/bubble.json serves " + args[1]);
 Thread.Sleep(Timeout.Infinite);
-return 0;

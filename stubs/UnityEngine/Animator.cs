@@ -1,9 +1,8 @@
-// Stand-in for Unity's Animator: keeps the last trigger set; animates nothing.
+// Stand-in for Unity's Animator: SetTrigger animates nothing.
 namespace UnityEngine
 {
     public sealed class Animator : Behaviour
     {
-        public string lastTrigger { get; private set; }
-        public void SetTrigger(string name) => lastTrigger = name;
+        public void SetTrigger(string name) { }
     }
 }

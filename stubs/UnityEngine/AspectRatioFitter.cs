@@ -5,9 +5,8 @@ namespace UnityEngine.UI
 {
     public class AspectRatioFitter : UIBehaviour
     {
-        public enum AspectMode { None, WidthControlsHeight, HeightControlsWidth, FitInParent, EnvelopeParent }
+        public enum AspectMode { None, WidthControlsHeight, HeightControlsWidth }
 
         public AspectMode aspectMode;
-        public float aspectRatio = 1;
     }
 }

@@ -1,8 +1,5 @@
-// Stand-in for Unity's AudioClip: a named sound with its length read from the WAV header.
+// Stand-in for Unity's AudioClip: a named sound.
 namespace UnityEngine
 {
-    public sealed class AudioClip : Object
-    {
-        public float length { get; internal set; }
-    }
+    public sealed class AudioClip : Object { }
 }

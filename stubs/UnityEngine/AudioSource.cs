@@ -4,27 +4,15 @@ namespace UnityEngine
     public sealed class AudioSource : Behaviour
     {
         public AudioClip clip;
-        public float volume = 1;
-        public bool loop, mute, playOnAwake = true;
-        bool playing;
-        float until;
+        public bool loop;
 
-        public bool isPlaying => playing && (loop || Time.realtimeSinceStartup < until);
+        public void Play() => PlayOneShot(clip);
 
-        public void Play()
-        {
-            if (clip == null) return;
-            playing = true;
-            until = Time.realtimeSinceStartup + clip.length;
-            Player.Print("Sound: " + clip.name);
-        }
-
-        public void PlayOneShot(AudioClip c, float volumeScale = 1)
+        public void PlayOneShot(AudioClip c)
         {
             if (c != null) Player.Print("Sound: " + c.name);
         }
 
-        public void Stop() => playing = false;
-        public void Pause() => playing = false;
+        public void Stop() { }
     }
 }

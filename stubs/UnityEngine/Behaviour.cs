@@ -12,7 +12,7 @@ namespace UnityEngine
             {
                 if (isEnabled == value) return;
                 isEnabled = value;
-                if (this is MonoBehaviour && go != null) Engine.Refresh(go, false);
+                if (this is MonoBehaviour) Engine.Refresh(go, false);
             }
         }
 

@@ -5,8 +5,6 @@ namespace UnityEngine.UI
 {
     public class Button : Selectable
     {
-        public class ButtonClickedEvent : UnityEvent { }
-
-        public ButtonClickedEvent onClick = new ButtonClickedEvent();
+        public UnityEvent onClick = new UnityEvent();
     }
 }

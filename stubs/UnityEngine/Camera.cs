@@ -5,7 +5,6 @@ namespace UnityEngine
     {
         public float orthographicSize = 5;
         public bool orthographic = true;
-        public Color backgroundColor = Color.black;
 
         public float aspect => (float)Screen.width / Screen.height;
 
@@ -13,9 +12,8 @@ namespace UnityEngine
         {
             get
             {
-                Engine.cameras.RemoveAll(c => c.destroyed);
-                foreach (var c in Engine.cameras)
-                    if (c.tag == "MainCamera" && c.isActiveAndEnabled && !c.go.IsPrefab) return c;
+                foreach (var go in Engine.SceneObjects())
+                    if (go.tag == "MainCamera" && go.GetComponent<Camera>() is Camera c && c.isActiveAndEnabled) return c;
                 return null;
             }
         }

@@ -6,6 +6,5 @@ namespace UnityEngine.UI
     public class CanvasScaler : UIBehaviour
     {
         public float matchWidthOrHeight;
-        public Vector2 referenceResolution = new Vector2(1080, 1920);
     }
 }

@@ -6,29 +6,10 @@ namespace UnityEngine
         static int nextId;
         internal readonly int id = ++nextId;
 
-        public Vector2 offset;
-        public bool isTrigger;
+        public Rigidbody2D attachedRigidbody => GetComponentInParent<Rigidbody2D>();
 
-        public Rigidbody2D attachedRigidbody
-        {
-            get
-            {
-                for (var t = transform; t != null; t = t.p)
-                {
-                    var rb = t.go.GetComponent<Rigidbody2D>();
-                    if (rb != null) return rb;
-                }
-                return null;
-            }
-        }
-
-        public Bounds bounds
-        {
-            get { GetAabb(out var min, out var max); return new Bounds((min + max) / 2, max - min); }
-        }
-
-        internal bool Usable => isEnabled && !destroyed && !go.destroyed && go.activeInHierarchy && !go.IsPrefab;
-        internal Vector2 Center => transform.TransformPoint(offset);
+        internal bool Usable => isEnabled && !destroyed && go.activeInHierarchy && !go.IsPrefab;
+        internal Vector2 Center => transform.position;
         internal abstract void GetAabb(out Vector2 min, out Vector2 max);
         internal abstract bool Contains(Vector2 p);
     }

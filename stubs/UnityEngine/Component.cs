@@ -1,6 +1,4 @@
 // Stand-in for Unity's Component: a part attached to a GameObject.
-using System;
-
 namespace UnityEngine
 {
     public class Component : Object
@@ -9,14 +7,11 @@ namespace UnityEngine
 
         public GameObject gameObject => go;
         public Transform transform => go.transform;
-        public string tag { get => go.tag; set => go.tag = value; }
+        public string tag => go.tag;
         public override string name { get => go.name; set => go.name = value; }
 
         public bool CompareTag(string t) => go.tag == t;
         public T GetComponent<T>() => go.GetComponent<T>();
-        public Component GetComponent(Type type) => go.GetComponent(type);
-        public T[] GetComponents<T>() => go.GetComponents<T>();
-        public T GetComponentInChildren<T>(bool includeInactive = false) => go.GetComponentInChildren<T>(includeInactive);
         public T[] GetComponentsInChildren<T>(bool includeInactive = false) => go.GetComponentsInChildren<T>(includeInactive);
 
         public T GetComponentInParent<T>()

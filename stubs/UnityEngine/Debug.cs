@@ -6,9 +6,6 @@ namespace UnityEngine
         public static void Log(object message) => Player.Print(message?.ToString() ?? "Null");
         public static void LogWarning(object message) => Player.Print("Warning: " + (message?.ToString() ?? "Null"));
         public static void LogError(object message) => Player.Print("Error: " + (message?.ToString() ?? "Null"));
-        public static void LogException(System.Exception exception) => LogError(exception.ToString());
-        public static void DrawRay(Vector3 start, Vector3 dir) { }
-        public static void DrawRay(Vector3 start, Vector3 dir, Color color, float duration = 0) { }
-        public static void DrawLine(Vector3 start, Vector3 end, Color color = default, float duration = 0) { }
+        public static void DrawRay(Vector3 start, Vector3 dir, Color color, float duration) { }
     }
 }

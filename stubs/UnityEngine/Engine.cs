@@ -12,13 +12,11 @@ namespace UnityEngine
         internal static readonly List<MonoBehaviour> live = new List<MonoBehaviour>();
         internal static readonly List<Collider2D> colliders = new List<Collider2D>();
         internal static readonly List<Rigidbody2D> bodies = new List<Rigidbody2D>();
-        internal static readonly List<Camera> cameras = new List<Camera>();
         internal static readonly List<Coroutine> coroutines = new List<Coroutine>();
         internal static readonly Dictionary<string, Action> scenes = new Dictionary<string, Action>();
         internal static readonly List<Object> pendingDestroy = new List<Object>();
-        internal static readonly List<(float time, Object obj)> timedDestroy = new List<(float, Object)>();
         internal static bool building;
-        internal static string pendingScene, sceneName = "";
+        internal static string pendingScene;
         static readonly Dictionary<(Type, string), MethodInfo> methods = new Dictionary<(Type, string), MethodInfo>();
 
         internal static IEnumerable<GameObject> SceneObjects()
@@ -31,7 +29,6 @@ namespace UnityEngine
         {
             if (c is Collider2D col) colliders.Add(col);
             else if (c is Rigidbody2D rb) bodies.Add(rb);
-            else if (c is Camera cam) cameras.Add(cam);
         }
 
         // ---- messages ----
@@ -44,8 +41,6 @@ namespace UnityEngine
                     if (mi.Name == name && mi.GetParameters().Length <= 1) { m = mi; break; }
             return methods[(type, name)] = m;
         }
-
-        internal static bool Has(MonoBehaviour mb, string name) => Find(mb.GetType(), name) != null;
 
         internal static void Send(MonoBehaviour mb, string name, object arg = null)
         {
@@ -72,9 +67,9 @@ namespace UnityEngine
             foreach (var c in go.comps.ToArray())
             {
                 if (!(c is MonoBehaviour mb) || mb.destroyed) continue;
-                if (!go.activeInHierarchy) StopCoroutines(mb, null);
+                if (!go.activeInHierarchy) StopCoroutines(mb);
                 if (go.activeInHierarchy && !mb.awoken) { mb.awoken = true; Send(mb, "Awake"); }
-                bool want = mb.isEnabled && !mb.destroyed && !go.destroyed && go.activeInHierarchy;
+                bool want = mb.isEnabled && go.activeInHierarchy;
                 if (want && !mb.onEnabled)
                 {
                     mb.onEnabled = true;
@@ -93,11 +88,9 @@ namespace UnityEngine
 
         // ---- destroy ----
 
-        internal static void Destroy(Object obj, float t)
+        internal static void Destroy(Object obj)
         {
-            if (obj is null) return;
-            if (t > 0) timedDestroy.Add((Time.time + t, obj));
-            else pendingDestroy.Add(obj);
+            if (!(obj is null)) pendingDestroy.Add(obj);
         }
 
         internal static void DestroyNow(Object obj)
@@ -121,7 +114,7 @@ namespace UnityEngine
 
         static void SendDestroy(MonoBehaviour mb)
         {
-            StopCoroutines(mb, null);
+            StopCoroutines(mb);
             if (mb.onEnabled) { mb.onEnabled = false; Send(mb, "OnDisable"); }
             if (mb.awoken) { mb.awoken = false; Send(mb, "OnDestroy"); }
         }
@@ -157,8 +150,7 @@ namespace UnityEngine
                 return;
             }
             foreach (var go in objects.ToArray())
-                if (go.transform.p == null && !go.keep && !go.destroyed && (!go.prefab || go.sceneBound)) DestroyNow(go);
-            sceneName = name;
+                if (go.transform.p == null && !go.keep) DestroyNow(go);
             building = true;
             try { build(); }
             catch (Exception ex) { LogException(ex); }
@@ -278,10 +270,10 @@ namespace UnityEngine
             return c;
         }
 
-        internal static void StopCoroutines(MonoBehaviour mb, IEnumerator routine)
+        internal static void StopCoroutines(MonoBehaviour mb)
         {
             foreach (var c in coroutines)
-                if (c.owner == (object)mb && (routine == null || c.stack.Contains(routine))) c.done = true;
+                if (c.owner == (object)mb) c.done = true;
         }
 
         static void Advance(Coroutine c)
@@ -330,7 +322,7 @@ namespace UnityEngine
             {
                 if (c.done) continue;
                 var mb = c.owner;
-                if (mb.destroyed || mb.go.destroyed || !mb.go.activeInHierarchy) { c.done = true; continue; }
+                if (mb.destroyed || !mb.go.activeInHierarchy) { c.done = true; continue; }
                 if (c.frame != Time.frameCount && Ready(c)) Advance(c);
             }
             coroutines.RemoveAll(c => c.done);
@@ -366,8 +358,6 @@ namespace UnityEngine
 
             RunCoroutines();
 
-            for (int i = timedDestroy.Count - 1; i >= 0; i--)
-                if (timedDestroy[i].time <= Time.time) { pendingDestroy.Add(timedDestroy[i].obj); timedDestroy.RemoveAt(i); }
             for (int i = 0; i < pendingDestroy.Count; i++) DestroyNow(pendingDestroy[i]);
             pendingDestroy.Clear();
 
@@ -382,11 +372,11 @@ namespace UnityEngine
         internal static void Reset()
         {
             foreach (var go in objects.ToArray())
-                if (go.transform.p == null && !go.destroyed) DestroyNow(go);
+                if (go.transform.p == null) DestroyNow(go);
             foreach (var go in objects.ToArray()) MarkDestroyed(go);
-            objects.Clear(); live.Clear(); colliders.Clear(); bodies.Clear(); cameras.Clear(); coroutines.Clear();
-            pendingDestroy.Clear(); timedDestroy.Clear();
-            pendingScene = null; sceneName = ""; building = false;
+            objects.Clear(); live.Clear(); colliders.Clear(); bodies.Clear(); coroutines.Clear();
+            pendingDestroy.Clear();
+            pendingScene = null; building = false;
             Physics2D.contacts.Clear();
             Time.Reset();
             Input.Reset();

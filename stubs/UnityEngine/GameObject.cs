@@ -7,14 +7,11 @@ namespace UnityEngine
     public sealed class GameObject : Object
     {
         internal readonly List<Component> comps = new List<Component>();
-        internal bool active = true, prefab, sceneBound, keep;
+        internal bool active = true, prefab, keep;
         public string tag = "Untagged";
         public int layer;
 
         public Transform transform { get; internal set; }
-        public GameObject gameObject => this;
-
-        public GameObject() : this("New Game Object") { }
 
         public GameObject(string name, params Type[] components)
         {
@@ -46,22 +43,9 @@ namespace UnityEngine
             return default;
         }
 
-        public Component GetComponent(Type type)
+        public T GetComponentInChildren<T>()
         {
-            foreach (var c in comps) if (type.IsInstanceOfType(c)) return c;
-            return null;
-        }
-
-        public T[] GetComponents<T>()
-        {
-            var list = new List<T>();
-            foreach (var c in comps) if (c is T t) list.Add(t);
-            return list.ToArray();
-        }
-
-        public T GetComponentInChildren<T>(bool includeInactive = false)
-        {
-            var all = GetComponentsInChildren<T>(includeInactive);
+            var all = GetComponentsInChildren<T>();
             return all.Length > 0 ? all[0] : default;
         }
 
@@ -107,21 +91,5 @@ namespace UnityEngine
             Engine.Added(c);
             return c;
         }
-
-        public static GameObject Find(string name)
-        {
-            foreach (var go in Engine.SceneObjects())
-                if (go.name == name && go.activeInHierarchy) return go;
-            return null;
-        }
-
-        public static GameObject FindWithTag(string tag)
-        {
-            foreach (var go in Engine.SceneObjects())
-                if (go.tag == tag && go.activeInHierarchy) return go;
-            return null;
-        }
-
-        public static GameObject FindGameObjectWithTag(string tag) => FindWithTag(tag);
     }
 }

@@ -1,17 +1,12 @@
 // Stand-in for Unity's Input, Touch and TouchPhase: the touches of this frame, fed by Player.Touch; mouse presses by Player.Click.
-using System.Collections.Generic;
-
 namespace UnityEngine
 {
-    public enum TouchPhase { Began, Moved, Stationary, Ended, Canceled }
+    public enum TouchPhase { Began, Moved, Stationary, Ended }
 
     public struct Touch
     {
-        public int fingerId;
         public Vector2 position;
-        public Vector2 deltaPosition;
         public TouchPhase phase;
-        public int tapCount;
     }
 
     public static class Input
@@ -33,10 +28,8 @@ namespace UnityEngine
                 var pixel = click.Value;
                 click = null;
                 var col = Physics2D.TopmostAt(pixel);
-                if (col == null) return;
-                var targets = new List<MonoBehaviour>();
-                foreach (var c in col.gameObject.comps) if (c is MonoBehaviour mb && mb.onEnabled) targets.Add(mb);
-                foreach (var mb in targets) Engine.Send(mb, "OnMouseDown");
+                if (col != null)
+                    foreach (var c in col.gameObject.comps.ToArray()) if (c is MonoBehaviour mb && mb.onEnabled) Engine.Send(mb, "OnMouseDown");
             }
         }
 

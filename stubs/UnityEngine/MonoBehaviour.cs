@@ -13,10 +13,5 @@ namespace UnityEngine
         {
             if (routine != null) routine.done = true;
         }
-
-        public void StopCoroutine(IEnumerator routine) => Engine.StopCoroutines(this, routine);
-        public void StopAllCoroutines() => Engine.StopCoroutines(this, null);
-
-        public static void print(object message) => Debug.Log(message);
     }
 }

@@ -1,10 +1,8 @@
-// Stand-in for Unity's ParticleSystem: keeps whether it plays; draws nothing.
+// Stand-in for Unity's ParticleSystem: Play draws nothing.
 namespace UnityEngine
 {
     public sealed class ParticleSystem : Component
     {
-        public bool isPlaying { get; private set; }
-        public void Play() => isPlaying = true;
-        public void Stop() => isPlaying = false;
+        public void Play() { }
     }
 }

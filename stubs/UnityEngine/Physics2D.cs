@@ -1,10 +1,9 @@
 // Stand-in for Unity's Physics2D, RaycastHit2D and CapsuleDirection2D: the physics step, contact messages and circle sweeps.
-using System;
 using System.Collections.Generic;
 
 namespace UnityEngine
 {
-    public enum CapsuleDirection2D { Vertical, Horizontal }
+    public enum CapsuleDirection2D { Vertical }
 
     public struct RaycastHit2D
     {
@@ -12,16 +11,11 @@ namespace UnityEngine
         public Vector2 point { get; internal set; }
         public Vector2 normal { get; internal set; }
         public float distance { get; internal set; }
-        public Rigidbody2D rigidbody => collider != null ? collider.attachedRigidbody : null;
-        public Transform transform => collider != null ? collider.transform : null;
-        public static implicit operator bool(RaycastHit2D hit) => hit.collider != null;
     }
 
     public static class Physics2D
     {
-        public const int IgnoreRaycastLayer = 1 << 2;
-        public const int DefaultRaycastLayers = ~IgnoreRaycastLayer;
-        public const int AllLayers = ~0;
+        public const int DefaultRaycastLayers = ~(1 << 2);
         public static Vector2 gravity = new Vector2(0, -9.81f);
         internal static HashSet<(Collider2D, Collider2D)> contacts = new HashSet<(Collider2D, Collider2D)>();
 
@@ -34,7 +28,7 @@ namespace UnityEngine
             float r = Mathf.Max(size.x, size.y) / 2;
             var d = direction.normalized;
             var best = new RaycastHit2D { distance = Mathf.Infinity };
-            foreach (var col in Engine.colliders.ToArray())
+            foreach (var col in Engine.colliders)
             {
                 if (!col.Usable || ((1 << col.go.layer) & layerMask) == 0) continue;
                 if ((col.Center - origin).sqrMagnitude < 1e-8f) continue;
@@ -122,14 +116,14 @@ namespace UnityEngine
         {
             Engine.bodies.RemoveAll(b => b.destroyed);
             // A dynamic body moves on its own, as in Unity: its world pose is not carried by a moving parent's body.
-            var moving = Engine.bodies.FindAll(b => b.simulated && !b.destroyed && b.go.activeInHierarchy && !b.go.IsPrefab);
+            var moving = Engine.bodies.FindAll(b => b.go.activeInHierarchy && !b.go.IsPrefab);
             var poses = moving.ConvertAll(b => (b.transform.position, b.transform.WorldAngle));
             for (int i = 0; i < moving.Count; i++) moving[i].Step(dt, poses[i].position, poses[i].WorldAngle);
 
             Engine.colliders.RemoveAll(c => c.destroyed);
             var cols = new List<(Collider2D c, Vector2 min, Vector2 max, Rigidbody2D rb)>();
             foreach (var c in Engine.colliders)
-                if (c.Usable && !c.isTrigger)
+                if (c.Usable)
                 {
                     c.GetAabb(out var min, out var max);
                     cols.Add((c, min, max, c.attachedRigidbody));
@@ -141,7 +135,7 @@ namespace UnityEngine
                 {
                     var (a, amin, amax, ra) = cols[i];
                     var (b, bmin, bmax, rb) = cols[j];
-                    if (amin.y >= bmax.y || bmin.y >= amax.y || (ra == null && rb == null) || ra == rb) continue;
+                    if (amin.y >= bmax.y || bmin.y >= amax.y || ra == rb) continue;
                     if (Overlap(a, b)) now.Add(a.id < b.id ? (a, b) : (b, a));
                 }
             var old = contacts;
@@ -159,10 +153,8 @@ namespace UnityEngine
         // Sends to the scripts on 'self's object and, as Unity does, on its rigidbody's object.
         static void Notify(Collider2D self, Collider2D other, string message)
         {
-            if (self.destroyed || self.go.destroyed || !self.go.activeInHierarchy) return;
-            var n = (other.Center - self.Center).normalized;
-            var contact = new ContactPoint2D { collider = other, otherCollider = self, normal = -n, point = (self.Center + other.Center) / 2 };
-            var info = new Collision2D { collider = other, otherCollider = self, contacts = new[] { contact } };
+            if (self.destroyed || !self.go.activeInHierarchy) return;
+            var info = new Collision2D { collider = other };
             var targets = new List<GameObject> { self.go };
             var rb = self.attachedRigidbody;
             if (rb != null && rb.go != self.go) targets.Add(rb.go);

@@ -35,8 +35,6 @@ namespace UnityEngine
             }
         }
 
-        public Rect rect => new Rect(-pivot.x * sizeDelta.x, -pivot.y * sizeDelta.y, sizeDelta.x, sizeDelta.y);
-
         internal override void CopyTo(Transform t)
         {
             base.CopyTo(t);

@@ -6,18 +6,13 @@ namespace UnityEngine
     [Flags]
     public enum RigidbodyConstraints2D { None = 0, FreezePositionX = 1, FreezePositionY = 2, FreezePosition = 3, FreezeRotation = 4, FreezeAll = 7 }
 
-    public enum ForceMode2D { Force, Impulse }
-
     public sealed class Rigidbody2D : Component
     {
         public Vector2 velocity;
         public float angularVelocity;
         public bool isKinematic;
         public float gravityScale = 1;
-        public float mass = 1;
-        public float drag;
         public float angularDrag = 0.05f;
-        public bool simulated = true;
         public RigidbodyConstraints2D constraints;
         float torque;
 
@@ -27,8 +22,8 @@ namespace UnityEngine
             set => constraints = value ? constraints | RigidbodyConstraints2D.FreezeRotation : constraints & ~RigidbodyConstraints2D.FreezeRotation;
         }
 
-        // Moment of inertia from this body's colliders (as Box2D: mass spread over their areas), about the body's position.
-        public float inertia
+        // Moment of inertia of mass 1 from this body's colliders (as Box2D: mass spread over their areas), about the body's position.
+        float inertia
         {
             get
             {
@@ -43,26 +38,24 @@ namespace UnityEngine
                     area += a;
                     sum += a * (k + d2);
                 }
-                return area > 0 && sum > 0 ? mass * sum / area : mass * 0.5f;
+                return area > 0 && sum > 0 ? sum / area : 0.5f;
             }
         }
 
-        public void AddTorque(float t, ForceMode2D mode = ForceMode2D.Force)
+        public void AddTorque(float t)
         {
-            if (isKinematic) return;
-            if (mode == ForceMode2D.Impulse) angularVelocity += t / inertia * Mathf.Rad2Deg;
-            else torque += t;
+            if (!isKinematic) torque += t;
         }
 
+        // 'position' and 'angle' are the world pose before this step: a moving parent body does not carry this one.
         internal void Step(float dt, Vector3 position, float angle)
         {
-            if (!isKinematic) transform.rotation = Quaternion.Euler(0, 0, angle);
-            if (!isKinematic) transform.position = position;
             if (!isKinematic)
             {
+                transform.rotation = Quaternion.Euler(0, 0, angle);
+                transform.position = position;
                 velocity += Physics2D.gravity * gravityScale * dt;
                 if (torque != 0) angularVelocity += torque / inertia * dt * Mathf.Rad2Deg;
-                velocity *= 1 / (1 + dt * drag);
                 angularVelocity *= 1 / (1 + dt * angularDrag);
             }
             torque = 0;

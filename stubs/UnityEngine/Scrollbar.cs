@@ -5,10 +5,8 @@ namespace UnityEngine.UI
 {
     public class Scrollbar : Selectable
     {
-        public class ScrollEvent : UnityEvent<float> { }
-
         float current;
-        public ScrollEvent onValueChanged = new ScrollEvent();
+        public UnityEvent<float> onValueChanged = new UnityEvent<float>();
 
         public float value
         {
@@ -21,7 +19,5 @@ namespace UnityEngine.UI
                 onValueChanged.Invoke(value);
             }
         }
-
-        public float size = 0.2f;
     }
 }

@@ -5,7 +5,6 @@ namespace UnityEngine
     {
         public Rect rect { get; internal set; }
         public float pixelsPerUnit => 100;
-        public Bounds bounds => new Bounds(Vector3.zero, rect.size / pixelsPerUnit);
 
         public static Sprite Create(string name, int width, int height) =>
             new Sprite { name = name, rect = new Rect(0, 0, width, height) };

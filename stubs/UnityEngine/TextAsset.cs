@@ -4,6 +4,5 @@ namespace UnityEngine
     public sealed class TextAsset : Object
     {
         public string text { get; internal set; }
-        public byte[] bytes => System.Text.Encoding.UTF8.GetBytes(text);
     }
 }

@@ -3,8 +3,8 @@ namespace UnityEngine
 {
     public static class Time
     {
-        public const float FrameTime = 1f / 60;
-        internal static double timeD, fixedTimeD, realD;
+        const float FrameTime = 1f / 60;
+        internal static double timeD, fixedTimeD;
         internal static bool inFixedStep;
         static float delta;
 
@@ -12,23 +12,19 @@ namespace UnityEngine
         public static float fixedDeltaTime = 0.02f;
         public static int frameCount { get; private set; }
         public static float time => inFixedStep ? (float)fixedTimeD : (float)timeD;
-        public static float fixedTime => (float)fixedTimeD;
         public static float deltaTime => inFixedStep ? fixedDeltaTime : delta;
-        public static float unscaledDeltaTime => FrameTime;
-        public static float realtimeSinceStartup => (float)realD;
-        public static float unscaledTime => (float)realD;
+        public static float realtimeSinceStartup => (float)(frameCount * (double)FrameTime);
 
         internal static void Advance()
         {
             frameCount++;
-            realD += FrameTime;
             delta = FrameTime * timeScale;
             timeD += delta;
         }
 
         internal static void Reset()
         {
-            timeD = fixedTimeD = realD = 0;
+            timeD = fixedTimeD = 0;
             delta = 0;
             frameCount = 0;
             timeScale = 1;

@@ -1,5 +1,4 @@
 // Stand-in for Unity's Transform: 2D hierarchy (rotation about z) with Unity's world/local meanings.
-using System;
 using System.Collections;
 using System.Collections.Generic;
 
@@ -15,12 +14,11 @@ namespace UnityEngine
 
         public Vector3 localPosition { get => lp; set => lp = value; }
         public Vector3 localScale { get => ls; set => ls = value; }
-        public Quaternion localRotation { get => new Quaternion(la); set => la = value.angle; }
-        public Vector3 localEulerAngles { get => localRotation.eulerAngles; set => la = value.z; }
+        public Vector3 localEulerAngles { get => new Quaternion(la).eulerAngles; set => la = value.z; }
 
         internal float WorldAngle => (p == null ? 0 : p.WorldAngle) + la;
         public Quaternion rotation { get => new Quaternion(WorldAngle); set => la = value.angle - (p == null ? 0 : p.WorldAngle); }
-        public Vector3 eulerAngles { get => rotation.eulerAngles; set => rotation = Quaternion.Euler(value); }
+        public Vector3 eulerAngles { get => rotation.eulerAngles; set => rotation = new Quaternion(value.z); }
 
         public Vector3 position
         {
@@ -34,12 +32,6 @@ namespace UnityEngine
         {
             get { float a = WorldAngle * Mathf.Deg2Rad; return new Vector3(Mathf.Cos(a), Mathf.Sin(a), 0); }
             set => rotation = Quaternion.Euler(0, 0, Mathf.Atan2(value.y, value.x) * Mathf.Rad2Deg);
-        }
-
-        public Vector3 up
-        {
-            get { float a = WorldAngle * Mathf.Deg2Rad; return new Vector3(-Mathf.Sin(a), Mathf.Cos(a), 0); }
-            set => rotation = Quaternion.Euler(0, 0, Mathf.Atan2(value.y, value.x) * Mathf.Rad2Deg - 90);
         }
 
         public Vector3 TransformPoint(Vector3 v)
@@ -60,14 +52,10 @@ namespace UnityEngine
         public Transform root => p == null ? this : p.root;
         public int childCount => children.Count;
         public Transform GetChild(int index) => children[index];
-        public int GetSiblingIndex() => p == null ? 0 : p.children.IndexOf(this);
-
-        public void SetParent(Transform parent) => SetParent(parent, true);
 
         public void SetParent(Transform parent, bool worldPositionStays)
         {
             if (parent == p) return;
-            for (var t = parent; t != null; t = t.p) if (t == this) return;
             Vector3 wp = position, wsc = lossyScale;
             float wa = WorldAngle;
             p?.children.Remove(this);
@@ -95,14 +83,6 @@ namespace UnityEngine
             }
             return t;
         }
-
-        public bool IsChildOf(Transform parent)
-        {
-            for (var t = this; t != null; t = t.p) if (t == parent) return true;
-            return false;
-        }
-
-        public void Translate(Vector3 v) => position += v;
 
         public IEnumerator GetEnumerator() => children.ToArray().GetEnumerator();
 

@@ -11,8 +11,6 @@ namespace UnityEngine.Events
     {
         internal List<Delegate> listeners = new List<Delegate>();
 
-        public void RemoveAllListeners() => listeners.Clear();
-
         internal UnityEventBase Clone()
         {
             var e = (UnityEventBase)MemberwiseClone();

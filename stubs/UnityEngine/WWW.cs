@@ -5,7 +5,7 @@ using System.Threading.Tasks;
 
 namespace UnityEngine
 {
-    public sealed class WWW : IDisposable
+    public sealed class WWW
     {
         static readonly HttpClient client = new HttpClient { Timeout = TimeSpan.FromSeconds(30) };
         readonly Task task;
@@ -35,7 +35,5 @@ namespace UnityEngine
 
         // Simulated frames run faster than the network, so a waiting coroutine blocks here until the answer is in.
         internal void WaitDone() => task.Wait();
-
-        public void Dispose() { }
     }
 }
