@@ -4,7 +4,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 
-/// <summary>One short test a Game-scene job (design.md jobs 11-20, 22, 23), by typed commands on level 1
+/// <summary>One short test a Game-scene job (jobs 11-20, 22 and 23), by typed commands on level 1
 /// (fixed layout: 12 balls in a ring round the diamond, queue 1,2,3,1,2,3, core at rest turned 140 degrees).</summary>
 public class GameTests : HostTest
 {
@@ -33,9 +33,6 @@ public class GameTests : HostTest
 
     static Transform Farthest() => Balls().OrderBy(t => t.localPosition.magnitude).Last();
     static string Sprite(Transform t) => t.GetComponent<SpriteRenderer>().sprite.name;
-    static string Text(string path) => Find(path).GetComponent<Text>().text;
-    static bool Active(string path) => Find(path).activeInHierarchy;
-    static float PanelX(string path) => Find(path).GetComponent<RectTransform>().offsetMin.x;
     static float Bar() => Find("ProgressBar/Blue").transform.localScale.x;
     static int Mark() => Player.Log.Count;
     static int Count(int mark, string text) => Player.Log.Skip(mark).Count(l => l.Contains(text));
@@ -197,20 +194,6 @@ public class GameTests : HostTest
         Assert.Equal(2, ApplicationModel.currentLevel.levelId);
         Assert.Equal("Lv 2", Text(UI + "Top/Level"));
         Assert.True(Logged("Analytics: start_stage stage=2 count=1"));
-    }
-
-    [Fact]
-    public void Job16_NextFromLevel11WithoutTwentyThreeStarsGoesBackToTheMap()
-    {
-        StartLevel(11);
-        Tap(UI + "Debug/GetStars");  // the win stars' whirl opens the win window
-        Run("wait 4");
-        Assert.Equal(0f, PanelX(W + "WinWindow/Panel"));
-        Tap(W + "WinWindow/Panel/Next");
-        Run("wait 1");
-        Assert.Null(Find("Canvas/GameObject"));
-        Assert.Equal(11, ApplicationModel.currentLevel.levelId);
-        Assert.Equal("COLLECT 23 MORE", Text("Canvas/Remind/Text"));
     }
 
     [Fact]

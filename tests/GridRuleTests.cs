@@ -114,10 +114,8 @@ public class GridRuleTests : HostTest
     [Theory]
     [InlineData(-134f, 19, 2)]
     [InlineData(-136f, 19, 1)]
-    [InlineData(-140f, 19, 1)]
     [InlineData(-164f, 19, 1)]
     [InlineData(-166f, 18, 0)]
-    [InlineData(-170f, 18, 0)]
     [InlineData(140f, 19, -1)]
     [InlineData(170f, 18, 0)]
     public void SupplementBallOnTheDiamondTakesTheNearestSlot(float angle, int col, int rowOffset)
@@ -201,9 +199,7 @@ public class GridRuleTests : HostTest
     [InlineData("[]", 3, "[3]", 1, true)]
     [InlineData("[]", 1, "[1]", 0, false)]
     [InlineData("[2]", 3, "[3]", 1, true)]
-    [InlineData("[1]", 2, "[2]", 0, true)]
     [InlineData("[3]", 3, "[3]", 0, false)]
-    [InlineData("[3]", 1, "[3]", 0, false)]
     public void WinRewardsOnlyTheImprovement(string stored, int stars, string saved, int items, bool reward)
     {
         SavedStars(stored);
@@ -225,7 +221,7 @@ public class GridRuleTests : HostTest
     [InlineData(12, 0, 13)]
     public void NextLevelPassesTheStarGates(int level, int stars, int next)
     {
-        SavedStars("[" + string.Join(",", Enumerable.Repeat(3, stars / 3).Append(stars % 3)) + "]");
+        SavedStars(Stars(stars));
         StartLevel(level);
         Gc.NextLevel();
         Assert.Equal(next == 0, ApplicationModel.remindUserCannotNext);

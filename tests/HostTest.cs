@@ -1,6 +1,8 @@
 using System;
 using System.IO;
+using System.Linq;
 using UnityEngine;
+using UnityEngine.UI;
 using Xunit;
 
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
@@ -51,4 +53,11 @@ public abstract class HostTest : IDisposable
     protected static bool Logged(string text) => Player.Log.Exists(line => line.Contains(text));
 
     protected static GameObject Find(string path) => Player.Find(path);
+    protected static string Text(string path) => Find(path).GetComponent<Text>().text;
+    protected static bool Active(string path) => Find(path).activeInHierarchy;
+    protected static float PanelX(string path) => Find(path).GetComponent<RectTransform>().offsetMin.x;
+
+    /// <summary>A saved star list (threes, then the rest) that adds up to the total.</summary>
+    protected static string Stars(int total) =>
+        "[" + string.Join(",", Enumerable.Repeat(3, total / 3).Concat(total % 3 > 0 ? new[] { total % 3 } : new int[0])) + "]";
 }

@@ -23,15 +23,12 @@ public abstract class MenuTest : HostTest
         Player.Frame();
     }
 
-    protected static string Text(string path) => Find(path).GetComponent<Text>().text;
-    protected static bool Active(string path) => Find(path).activeInHierarchy;
     protected static string SpriteOf(string path) => Find(path).GetComponent<Image>().sprite?.name;
     protected static bool Interactable(string path) => Find(path).GetComponent<Button>().interactable;
-    protected static float PanelX(string path) => Find(path).GetComponent<RectTransform>().offsetMin.x;
     protected static bool LoggedSince(int mark, string text) => Player.Log.Skip(mark).Any(l => l.Contains(text));
 }
 
-/// <summary>One short test a menu-side job (design.md jobs 1-10, 24), through the host's scenes.</summary>
+/// <summary>One short test a menu-side job (jobs 1-10 and 24), through the host's scenes.</summary>
 public class MenuTests : MenuTest
 {
     [Fact]
