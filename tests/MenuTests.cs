@@ -290,27 +290,23 @@ public class MenuTests : MenuTest
         }
     }
 
-    static RectTransform SafeAreaObject(SetCanvasBounds.ChangeModel mode, out SetCanvasBounds bounds)
-    {
-        var rt = Build.UI("Safe", Build.Canvas("Root"), 0, 0, 500, 500);
-        bounds = rt.gameObject.AddComponent<SetCanvasBounds>();
-        bounds.changemodel = mode;
-        return rt;
-    }
-
     [Fact]
-    public void Job24_SafeAreaFitsTheScreen()
+    public void Job24_SafeAreaFitsTheGameUi()
     {
-        var rt = SafeAreaObject(SetCanvasBounds.ChangeModel.NOMARL, out _);
-        Player.Frame();
-        Assert.Equal(Vector2.zero, rt.anchorMin);
-        Assert.Equal(Vector2.one, rt.anchorMax);
+        Environment.SetEnvironmentVariable("SAFE_AREA", "0 80 1080 1760");
+        try { StartLevel(1); }
+        finally { Environment.SetEnvironmentVariable("SAFE_AREA", null); }
+        var rt = Find("Canvas/GameObject").GetComponent<RectTransform>();
+        Assert.Equal(new Vector2(0, 80f / 1920), rt.anchorMin);
+        Assert.Equal(new Vector2(1, 1840f / 1920), rt.anchorMax);
     }
 
     [Fact]
     public void Job24_SafeAreaCustomOffsets()
     {
-        var rt = SafeAreaObject(SetCanvasBounds.ChangeModel.CUSTOM, out var b);
+        var rt = Build.UI("Safe", Build.Canvas("Root"), 0, 0, 500, 500);
+        var b = rt.gameObject.AddComponent<SetCanvasBounds>();
+        b.changemodel = SetCanvasBounds.ChangeModel.CUSTOM;
         b.SetPostionPos = new SetCanvasBounds.PostionPos { X = 10, Y = 20 };
         b.SetWidthAndHeight = new SetCanvasBounds.WidthAndHeight { Width = 30, Height = 40 };
         b.SetRectangleRect = new SetCanvasBounds.RectangleRect { Left = 1, Top = 2, Right = 3, Bottom = 4 };

@@ -6,7 +6,7 @@ using UnityEngine;
 using Xunit;
 
 /// <summary>Rules the menu-side jobs rest on: star gates and locks, item counts,
-/// challenge padding, analytics id splitting, number parsing and first-happen time, safe area.</summary>
+/// challenge padding, analytics id splitting, number parsing and first-happen time.</summary>
 public class RuleTests : MenuTest
 {
     // Under 23 stars level 12 on is locked, under 50 level 23 on, always level 34 on; the divider counts the
@@ -121,17 +121,5 @@ public class RuleTests : MenuTest
         Player.LoadScene("Loading");
         Assert.Equal(first, FirstHappen("level_start"));
         Assert.Equal("1000000000", FirstHappen("open"));
-    }
-
-    // Job 24 rule: the anchors are the safe area over the screen (a notch of 100 px at the top, 20 at the bottom).
-    [Fact]
-    public void SafeAreaAnchorsFollowANotch()
-    {
-        var rt = Build.UI("Safe", Build.Canvas("Root"), 0, 0, 500, 500);
-        var bounds = rt.gameObject.AddComponent<SetCanvasBounds>();
-        typeof(SetCanvasBounds).GetMethod("ApplySafeArea", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic)
-            .Invoke(bounds, new object[] { new Rect(0, 20, 1080, 1800) });
-        Assert.Equal(new Vector2(0, 20f / 1920), rt.anchorMin);
-        Assert.Equal(new Vector2(1, 1820f / 1920), rt.anchorMax);
     }
 }
