@@ -106,24 +106,32 @@ public class MenuTests : MenuTest
     }
 
     [Fact]
-    public void Job05_ScrollMovesStarBadgeAndBringsMeteor()
+    public void Job05_ScrollStopsAtTheDividerMovesTheStarBadgeAndBringsTheMeteor()
     {
         Map();
         var badge = Find("Canvas/Map/TotalStars").transform;
+        var content = Find("Canvas/Map/Content").GetComponent<RectTransform>();
         float y = badge.localPosition.y;
         Run("scroll Canvas/Map -100");
+        Assert.Equal(-100, content.offsetMin.y, 2);
         Assert.Equal(y, badge.localPosition.y);
-        // Past the top (content 2034 high under 23 stars, view 1920): the badge follows the content.
-        Run("scroll Canvas/Map -100");
-        Assert.Equal(-200 + 114 - 42, badge.localPosition.y, 2);
+        // Under 23 stars the content is 2034 high (view 1920): a long pull past the top is damped, the badge
+        // follows it, and the content springs back to the divider; the badge stays at the last pulled place.
+        Run("scroll Canvas/Map -3800");
+        Assert.InRange(content.offsetMin.y, -114 - 1920, -114 - 500);
+        Assert.True(badge.localPosition.y < -500);
         Assert.Equal(-512, badge.localPosition.x, 2);
-        Run("scroll Canvas/Map -3400", "wait 0.5");
-        Assert.Null(Find("Canvas/Map/Content/Meteor(Clone)"));
-        Run("scroll Canvas/Map -200");
-        var meteor = Find("Canvas/Map/Content/Meteor(Clone)").transform;
-        Assert.Equal(5300, meteor.localPosition.y, 0);
         Run("wait 1");
-        Assert.True(meteor.localPosition.x < 600 - 4 && meteor.localPosition.y < 5300 - 1.5f);
+        Assert.Equal(-114, content.offsetMin.y, 2);
+        Assert.InRange(badge.localPosition.y, -43, -42);  // offset within a pixel past -114, plus 114 - 42
+        Assert.Null(Find("Canvas/Map/Content/Meteor(Clone)"));
+        // The full map (50 stars) scrolls 4302 up: past -3700 the meteor comes, once.
+        Map(Stars(50));
+        Run("scroll Canvas/Map -4000", "wait 1", "scroll Canvas/Map -1000");
+        var meteor = Find("Canvas/Map/Content/Meteor(Clone)").transform;
+        float x = meteor.localPosition.x;
+        Run("wait 1");
+        Assert.True(meteor.localPosition.x < x - 4);
         Assert.Single(Find("Canvas/Map/Content").transform.Cast<Transform>(), t => t.name == "Meteor(Clone)");
     }
 
