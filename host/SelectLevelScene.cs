@@ -14,7 +14,8 @@ public static class SelectLevelScene
         Obj("IAPManager", null, typeof(IAPManager));
         var canvas = Canvas();
 
-        // Level map: ScrollRect "Map" > "Content" (bottom anchored, scrolls down to see higher levels) > "Levels".
+        // Level map: ScrollRect "Map" > "Content" (bottom anchored, scrolls down to see higher levels) > "Levels";
+        // level 1 sits above the bottom bar.
         var map = UI("Map", canvas, 0, 0, 1080, 1920, typeof(Image));
         var scroll = map.gameObject.AddComponent<ScrollRect>();
         var content = UI("Content", map);
@@ -29,12 +30,14 @@ public static class SelectLevelScene
             var b = Btn("Level" + (i + 1), levels, null, 0, 0, 150, 150);
             var rt = (RectTransform)b.transform;
             rt.anchorMin = rt.anchorMax = new Vector2(0.5f, 0);
-            rt.anchoredPosition = new Vector2(i % 2 == 0 ? -200 : 200, 150 + i * 180);
+            rt.anchoredPosition = new Vector2(i % 2 == 0 ? -200 : 200, 230 + i * 170);
             Label("Text", rt, (i + 1).ToString()).gameObject.AddComponent<Outline>();
             var fills = UI("fills", UI("stars", rt, 0, -90, 150, 50));
             for (int j = 0; j < 3; j++) Inactive(Img("Fill" + (j + 1), fills, (j - 1) * 50, 0, 45, 45).gameObject);
         }
-        var div = UI("Dividing", content, 0, 2034, 1080, 200, typeof(Image));
+        // The divider at the first gate, on the content's bottom edge: between level 11 and 12, above the bottom bar.
+        var div = UI("Dividing", content, 0, 2034, 1080, 60, typeof(Image));
+        div.anchorMin = div.anchorMax = new Vector2(0.5f, 0);
         Label("Text", UI("Locked", div));
         Inactive(UI("Unlocked", div).gameObject);
         scroll.onValueChanged.AddListener(ui.OnScrollViewValueChanged);

@@ -287,6 +287,8 @@ public class GameTests : HostTest
         Run("wait 1");
         Assert.Equal(0f, PanelX(W + "Pause/Panel"));
         Assert.True(GameController.Instance.gameOver);
+        Run("tap " + UI + "Bottom/Laser", "wait 1");  // under the mask: no store
+        Assert.Equal(-1080f, PanelX(W + "Store/Panel"));
         Tap(W + "Pause/Panel/Continue");
         Run("wait 1");
         Assert.Equal(-1080f, PanelX(W + "Pause/Panel"));
@@ -349,6 +351,7 @@ public class GameTests : HostTest
         Run("wait 4");
         Assert.True(Logged("star0 anima on win finished!!"));
         Assert.Equal(0f, PanelX(W + "WinWindow/Panel"));
+        StartLevel(2);  // the win window's mask covers the debug buttons
         Tap(UI + "Debug/Win3Stars");
         Run("wait 1");
         Assert.Equal(0f, PanelX(W + "ResurrectionWin/Title"));

@@ -14,13 +14,13 @@ public abstract class MenuTest : HostTest
 {
     protected const string Lv = "Canvas/Map/Content/Levels/Level", W = "Canvas/Windows/";
 
-    // Saved progress (JSON as ApplicationModel keeps it), then the level map with its Start run.
+    // Saved progress (JSON as ApplicationModel keeps it), then the level map once its scene-change cover is gone.
     protected static void Map(string stars = null, string items = null)
     {
         if (stars != null) PlayerPrefs.SetString("starNumOfLevels", stars);
         if (items != null) PlayerPrefs.SetString("itemCount", items);
         Player.LoadScene("SelectLevel");
-        Player.Frame();
+        Run("wait 1.5");
     }
 
     protected static string SpriteOf(string path) => Find(path).GetComponent<Image>().sprite?.name;
@@ -100,7 +100,7 @@ public class MenuTests : MenuTest
         Assert.NotNull(Find("Canvas/Map"));
         Map();
         Assert.True(Interactable(Lv + "30"));
-        Run("tap " + Lv + "30", "wait 0.1");
+        Run("scroll Canvas/Map -4000", "tap " + Lv + "30", "wait 0.1");  // the map keeps its full height
         Assert.Equal(30, ApplicationModel.currentLevel.levelId);
         Assert.Equal("Lv 30", Text("Canvas/GameObject/Top/Level"));
     }
@@ -166,6 +166,8 @@ public class MenuTests : MenuTest
         Run("wait 1");
         Assert.Equal(0, PanelX(W + "Setting/Panel"), 1);
         Assert.True(Active("Canvas/Mask"));
+        Run("tap Canvas/Bottom/Store", "wait 1");  // under the mask: no store
+        Assert.Equal(-1080, PanelX(W + "Store/Panel"), 1);
         Run("tap " + W + "Setting/Panel/Rate", "tap " + W + "Setting/Panel/Contact", "tap " + W + "Setting/Panel/Close", "wait 1");
         Assert.Equal(-1080, PanelX(W + "Setting/Panel"), 1);
         Assert.False(Active("Canvas/Mask"));
@@ -197,6 +199,8 @@ public class MenuTests : MenuTest
         Assert.True(Logged("Analytics: obtain_prop stage=turntable name=" + (laser ? "Laser" : "Resurrection") + " quantity=1"));
         Assert.True(Logged("Analytics: lottery_click"));
         Assert.True(Logged("Sound: get_item_after_wheel"));
+        Run("tap " + W + "TurnTablePanel/Panel/GetButton", "wait 5");  // under the second mask: no second spin
+        Assert.Equal(1, count.laserCount + count.resurectionCount);
         Run("tap " + W + "GetItemWin/Panel/CloseButton", "wait 1");
         Assert.False(Active(W + "SecMask"));
         Assert.Equal(-1080, PanelX(W + "TurnTablePanel/Panel"), 1);
