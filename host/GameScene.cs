@@ -90,6 +90,9 @@ public static class GameScene
         var ui = root.gameObject.AddComponent<UIController>();
         root.gameObject.AddComponent<SetCanvasBounds>();
 
+        // The laser background covers the screen, under the bars, whose buttons stay in reach.
+        var laserBG = Stretch("LaserBG", root, 0, typeof(Image)).gameObject;
+
         // Banners start hidden (top: offsets (0,0)/(0,228); bottom: (0,-247)/(0,0)); BannerAnima slides them in.
         var top = UI("Top", root, 0, 114, 0, 228, typeof(Image));
         top.anchorMin = new Vector2(0, 1);
@@ -105,12 +108,11 @@ public static class GameScene
         var encourage = Label("Encourage", root, "", 0, 300, 600, 120);
         encourage.gameObject.AddComponent<Animation>();
 
-        // Aiming arrow and laser pieces at the shooter's canvas point; the laser background covers the screen.
+        // Aiming arrow and laser pieces at the shooter's canvas point.
         var arraw = UI("ArrawOrigin", root, 0, ShootY * 1080 / (2 * WallX), 0, 0);
         var laser = Inactive(UI("Laser", arraw, 0, 0, 0, 0).gameObject).transform;
         for (int i = 1; i <= 4; i++) Inactive(Piece("Laser" + i, laser));
         Piece("DirectionArraw", Inactive(UI("Arraw", arraw, 0, 0, 0, 0).gameObject).transform);
-        var laserBG = Stretch("LaserBG", root, 0, typeof(Image)).gameObject;
 
         // Tuning sliders (design job 22) and editor debug buttons (job 23).
         var dbg = UI("Debug", root, 0, 500, 1080, 400);
@@ -151,14 +153,14 @@ public static class GameScene
         Btn("Replay", p, gc.RePlay, -250, -300, 200, 150);
         Btn("Home", p, gc.BackToSelectPage, 250, -300, 200, 150);
 
-        // ResurrectionWin: 0 title, 1 countdown (child 0 animated; TimeUp stands in for the countdown's end), 2 store button.
+        // ResurrectionWin: 0 title, 1 countdown (child 0 animated; TimeUp, a button with no graphic, stands in for the countdown's end), 2 store button.
         var res = Stretch("ResurrectionWin", wins);
         Label("Text", Stretch("Title", res, -1080), "CONTINUE?", 0, 600, 600, 100);
         var cd = Stretch("CountDown", res, -1080);
         UI("Clock", cd, 0, 200, 300, 300, typeof(Image), typeof(Animator));
         var left = Label("Left", cd, "", 0, 0, 300, 80);
         Btn("Resurrect", cd, ui.OnClickResurretionButWhenFail, 0, -150, 400, 150);
-        Btn("TimeUp", cd, () => ui.HideWins("ResurrectionWin"), 400, 600);
+        UI("TimeUp", cd, 400, 600).gameObject.AddComponent<Button>().onClick.AddListener(() => ui.HideWins("ResurrectionWin"));
         Btn("Store", Stretch("Shop", res, -1080), () => ui.ShowWins(WindowName.STORE), 0, -400, 400, 150);
 
         p = Panel(wins, WindowName.FAIL);

@@ -226,12 +226,17 @@ public class GameTests : HostTest
         FailOnTheRightWall();
         Run("wait 3");
         Assert.Equal("0 LEFT", Text(W + "ResurrectionWin/CountDown/Left"));
-        Tap(W + "ResurrectionWin/Shop/Store");
+        Tap(W + "ResurrectionWin/CountDown/Resurrect");
         Run("wait 1");
         Assert.Equal(0f, PanelX(W + "Store/Panel"));
-        Tap(W + "ResurrectionWin/CountDown/TimeUp");
-        Run("wait 1");
         Assert.Equal(-1080f, PanelX(W + "ResurrectionWin/CountDown"));
+        Tap(W + "Store/Panel/Buy5");
+        Run("wait 1");
+        Tap(W + "Store/Panel/Close");
+        Run("wait 1");
+        Assert.Equal(-1080f, PanelX(W + "Store/Panel"));
+        Tap(W + "ResurrectionWin/CountDown/TimeUp");  // the countdown's end, though off the screen
+        Run("wait 1");
         Assert.Equal(0f, PanelX(W + "FailWindow/Panel"));
         Tap(W + "FailWindow/Panel/Replay");
         Assert.True(Logged("Analytics: finish_stage stage=1 "));
@@ -250,6 +255,11 @@ public class GameTests : HostTest
         Assert.Equal("0", Text(UI + "Bottom/Laser/Count"));
         Assert.True(Active(UI + "LaserBG") && Active(UI + "ArrawOrigin/Laser") && Active("ShootPoint/LaserRing"));
         Assert.True(Logged("Sound: laser_activate1"));
+        Tap(UI + "Top/Pause");  // the laser's background lies under the bars
+        Run("wait 1");
+        Assert.Equal(0f, PanelX(W + "Pause/Panel"));
+        Tap(W + "Pause/Panel/Continue");
+        Run("wait 1");
         int mark = Mark();
         Run("touch 140 709 1", "wait 2");  // 45 degrees left, held a second
         Assert.Equal(1, Count(mark, "laserhum on"));
