@@ -153,7 +153,7 @@ public static class GameScene
         Btn("Replay", p, gc.RePlay, -250, -300, 200, 150);
         Btn("Home", p, gc.BackToSelectPage, 250, -300, 200, 150);
 
-        // ResurrectionWin: 0 title, 1 countdown (child 0 animated; TimeUp, a button with no graphic, stands in for the countdown's end), 2 store button.
+        // ResurrectionWin: 0 title, 1 countdown (child 0 animated; TimeUp, with no graphic, is the countdown's end), 2 store button.
         var res = Stretch("ResurrectionWin", wins);
         Label("Text", Stretch("Title", res, -1080), "CONTINUE?", 0, 600, 600, 100);
         var cd = Stretch("CountDown", res, -1080);
