@@ -1145,6 +1145,10 @@ public class GameController : MonoBehaviour
                     myUIController.RewardOnWin(3, 0, 1);
                 }
             }
+            else if (starCount == 2)
+            {
+                myUIController.RewardOnWin(2, 0, 0);
+            }
             ApplicationModel.ReStoreStarNumOfLevels();
         }
 
@@ -1800,8 +1804,9 @@ public class GameController : MonoBehaviour
             }
             else
             {
+                Destroy(supplement);
                 Debug.LogWarning("no pos to supplement!!");
-                return;
+                break;
             }
             RaycastHit2D ray;
 
@@ -1839,8 +1844,9 @@ public class GameController : MonoBehaviour
                 else
                 {
                     Destroy(supplement);
+                    supplement = null;
                     Debug.LogWarning("no pos to supplement!!");
-                    return;
+                    break;
                 }
                 dirToCenter = -(supplement.transform.position - centerTrans.position).normalized.normalized;
                 tempAngle = Vector2.SignedAngle(Vector2.up, dirToCenter);
@@ -2534,6 +2540,7 @@ public class GameController : MonoBehaviour
 
     IEnumerator PlayBubblePopSoundOnUnconnected()
     {
+        playBubbllePopSoundCountOnRemove++;
         // Pops are thinned: each plays up to 15, then every other one or delayed a frame, then one
         // in four, so big drops do not stack dozens of sounds.
         if (playBubbllePopSoundCountOnRemove <= 15)

@@ -16,7 +16,8 @@ public class StatisticsController : MonoBehaviour
 
     private void Awake()
     {
-        // Only the first instance sets Instance and creates the two dictionaries.
+        // Only the first instance is kept: it sets Instance and creates the two dictionaries, and
+        // a later copy is destroyed before it logs or reports anything.
         if (Instance == null)
         {
             Instance = this;
@@ -32,6 +33,11 @@ public class StatisticsController : MonoBehaviour
             {
                 first_happen_time = new Dictionary<string, int>();
             }
+        }
+        else
+        {
+            Destroy(gameObject);
+            return;
         }
         DontDestroyOnLoad(this);
         // FB.Init runs once per process. When the SDK is already up, only the app activation is
@@ -232,7 +238,7 @@ public class StatisticsController : MonoBehaviour
     public void LogShowAdFailed(string adtype)
     {
         List<Parameter> list = new List<Parameter>();
-        list.Add(new Parameter("stage", "count"));
+        list.Add(new Parameter("event_aggregate_type", "count"));
         list.Add(new Parameter("ad_type", adtype));
         // Milliseconds since the previous success or failure of the same ad type, since both share
         // mLastShowTime. The first call returns 0, so first_time (seconds since startup) is added.

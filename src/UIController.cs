@@ -273,9 +273,9 @@ public class UIController : MonoBehaviour
 		// Set before either branch so that, if the store is opened from here and the purchase is
 		// cancelled, the store returns to the Fail window rather than the Resurrection window.
 		resurrectionWindowsHavsHided = true;
-		// Killing the entry sequence without completing it stops panels that are still sliding in,
-		// such as the delayed store button, from fighting the slide-out tweens started next.
-		tweenInShowResurrectionWin.Kill(false);
+		// The entry sequence is completed as it is killed, so every panel, the delayed store button
+		// too, is in place before the slide-out tweens started next move it back off the screen.
+		tweenInShowResurrectionWin.Kill(true);
 		if(ApplicationModel.itemCount.resurectionCount>0)
 		{
 			StartCoroutine(ResurretionOnFail());

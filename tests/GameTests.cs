@@ -211,6 +211,7 @@ public class GameTests : HostTest
         Assert.Equal(0, ApplicationModel.itemCount.resurectionCount);
         Assert.Equal("0", Text(UI + "Bottom/Resurrection/Count"));
         Assert.Equal(-1080f, PanelX(W + "ResurrectionWin/Title"));
+        Assert.Equal(-1080f, PanelX(W + "ResurrectionWin/Shop"));  // tapped before it slid in: back where it starts
         Assert.DoesNotContain(Balls(), b => b.localPosition.magnitude > 7.1f);  // past the danger radius
         Assert.False(GameController.Instance.gameOver);
         Run("wait 4");

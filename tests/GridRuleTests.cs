@@ -198,6 +198,7 @@ public class GridRuleTests : HostTest
     [Theory]
     [InlineData("[]", 3, "[3]", 1, true)]
     [InlineData("[]", 1, "[1]", 0, false)]
+    [InlineData("[]", 2, "[2]", 0, true)]
     [InlineData("[2]", 3, "[3]", 1, true)]
     [InlineData("[3]", 3, "[3]", 0, false)]
     public void WinRewardsOnlyTheImprovement(string stored, int stars, string saved, int items, bool reward)

@@ -39,8 +39,11 @@ public class MenuTests : MenuTest
         Assert.Equal("1", Text(Lv + "1/Text"));
         Assert.True(Interactable(Lv + "1"));
         Assert.False(Active("Canvas/SceneChange"));
-        Assert.True(Logged("Analytics: login"));
         Assert.True(Logged("Analytics: level_page"));
+        Player.LoadScene("Loading");  // a second copy of the analytics object goes, and logs in no more
+        Run("wait 0.1");
+        Assert.Single(Player.Log, l => l.Contains("Analytics: login"));
+        Assert.Single(Player.Log, l => l.Contains("Facebook: ActivateApp"));
     }
 
     [Fact]

@@ -22,6 +22,12 @@ namespace DG.Tweening
             return tweens.TrueForAll(t => t.dead);
         }
 
+        internal override void Complete()
+        {
+            foreach (var t in tweens.ToArray()) if (!t.dead) t.Complete();
+            base.Complete();
+        }
+
         internal override void Stop()
         {
             base.Stop();

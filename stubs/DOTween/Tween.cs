@@ -36,8 +36,20 @@ namespace DG.Tweening
             catch (Exception) { Stop(); } // like DOTween's safe mode: a broken target ends the tween quietly
         }
 
-        // The game only kills without completing.
-        public void Kill(bool complete) => Stop();
+        public void Kill(bool complete)
+        {
+            if (complete && !dead) Complete();
+            Stop();
+        }
+
+        // Jumps to the end, its delay skipped, and calls OnComplete.
+        internal virtual void Complete()
+        {
+            if (!started) { started = true; Begin(); Call(onPlay); }
+            Run(float.MaxValue, 0f);
+            Stop();
+            Call(onComplete);
+        }
 
         static void Call(Action a)
         {

@@ -112,6 +112,12 @@ namespace UnityEngine
             else if (!(obj is Component)) obj.destroyed = true;
         }
 
+        static void DestroyPending()
+        {
+            for (int i = 0; i < pendingDestroy.Count; i++) DestroyNow(pendingDestroy[i]);
+            pendingDestroy.Clear();
+        }
+
         static void SendDestroy(MonoBehaviour mb)
         {
             StopCoroutines(mb);
@@ -157,6 +163,7 @@ namespace UnityEngine
             finally { building = false; }
             foreach (var go in objects.ToArray())
                 if (go.transform.p == null) Refresh(go);
+            DestroyPending(); // an object destroyed while the scene loads never starts
         }
 
         // ---- Instantiate ----
@@ -358,8 +365,7 @@ namespace UnityEngine
 
             RunCoroutines();
 
-            for (int i = 0; i < pendingDestroy.Count; i++) DestroyNow(pendingDestroy[i]);
-            pendingDestroy.Clear();
+            DestroyPending();
 
             if (pendingScene != null)
             {
