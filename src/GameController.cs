@@ -117,8 +117,8 @@ public class GameController : MonoBehaviour
             // The remaining fraction is clamped to 1, because supplements can push the count above
             // the starting total. The bar fills as 1 minus this fraction; for example 30 left of
             // 120 gives a bar at 0.75.
-            float tempFlout = (float)CurrentTotalNumOfBall / totalNumOfBallOnStart > 1 ? 1 : (float)CurrentTotalNumOfBall / totalNumOfBallOnStart;
-            greenBar.transform.localScale = new Vector2(1 - tempFlout, 1);
+            float remainingFraction = (float)CurrentTotalNumOfBall / totalNumOfBallOnStart > 1 ? 1 : (float)CurrentTotalNumOfBall / totalNumOfBallOnStart;
+            greenBar.transform.localScale = new Vector2(1 - remainingFraction, 1);
         }
     }
 
@@ -260,9 +260,6 @@ public class GameController : MonoBehaviour
     {
         levelStartTime = Time.realtimeSinceStartup;
         shootLock = true;
-        Vector3 standard = new Vector3(1, -1, 0);
-        Vector3 up = new Vector3(0, 1, 0);
-        float angle = Vector3.SignedAngle(up, standard, Vector3.forward);
 
         centerTrans = center.transform;
         Ball_diamter = ball.GetComponent<SpriteRenderer>().bounds.size.x;
@@ -777,11 +774,11 @@ public class GameController : MonoBehaviour
     }
 
 
-    private void StarAnimaBeforeStopOnWin(Transform star, float tiem, bool showWinWindow = false)
+    private void StarAnimaBeforeStopOnWin(Transform star, float time, bool showWinWindow = false)
     {
         // The star drops in local space with ease-in, then punches and spawns the effect on
         // landing. The call that passes showWinWindow opens the window from this callback.
-        star.DOLocalMoveY(600, tiem).SetEase(Ease.InCubic).OnComplete(() =>
+        star.DOLocalMoveY(600, time).SetEase(Ease.InCubic).OnComplete(() =>
         {
             star.GetComponent<Animator>().enabled = true;
             star.DOPunchScale(new Vector3(1.1f, 1.1f, 0), 1, 1, 0);
@@ -1010,17 +1007,15 @@ public class GameController : MonoBehaviour
 
     private void UpdateCurrentTotalNumOfBall()
     {
-        int tempInt = 0;
+        int ballCount = 0;
         MomentOfInertia = 0;
-        BallDesc temp;
         // Both the ball count and the moment of inertia are rebuilt from the grid. Cells of type 0
         // or -1 are empty or core cells and add nothing.
-        foreach (var item in balldesc)
+        foreach (var temp in balldesc)
         {
-            temp = item;
             if (temp != null && temp.type > 0)
             {
-                tempInt++;
+                ballCount++;
                 UpdateInertia(temp, true);
                 // currentColors[type - 1] holds type when that colour is still on the board, and 0
                 // when it is not. Types must therefore be between 1 and 200.
@@ -1030,7 +1025,7 @@ public class GameController : MonoBehaviour
                 }
             }
         }
-        CurrentTotalNumOfBall = tempInt;
+        CurrentTotalNumOfBall = ballCount;
     }
 
     private void UpdateInertia(BallDesc ball, bool toAdd)
@@ -1079,10 +1074,8 @@ public class GameController : MonoBehaviour
         centerTrans.parent.Find("eff/StarAndDotOnGlassBrocken").GetComponent<ParticleSystem>().Play();
         if (CurrentTotalNumOfBall > 0)
         {
-            BallDesc tempBallDesc;
-            foreach (var item in balldesc)
+            foreach (var tempBallDesc in balldesc)
             {
-                tempBallDesc = item;
                 if (tempBallDesc == null)
                 {
                     continue;
@@ -1811,7 +1804,6 @@ public class GameController : MonoBehaviour
             RaycastHit2D ray;
 
             Vector2 dirToCenter = -(supplement.transform.position - centerTrans.position).normalized;
-            float tempAngle = Vector2.SignedAngle(Vector2.up, dirToCenter);
             float tempAngle1 = Vector2.SignedAngle(Vector2.right, -dirToCenter);
             if (tempAngle1 < 0)
             {
@@ -1848,8 +1840,7 @@ public class GameController : MonoBehaviour
                     Debug.LogWarning("no pos to supplement!!");
                     break;
                 }
-                dirToCenter = -(supplement.transform.position - centerTrans.position).normalized.normalized;
-                tempAngle = Vector2.SignedAngle(Vector2.up, dirToCenter);
+                dirToCenter = -(supplement.transform.position - centerTrans.position).normalized;
                 tempAngle1 = Vector2.SignedAngle(Vector2.right, -dirToCenter);
                 if (tempAngle1 < 0)
                 {
@@ -1968,10 +1959,8 @@ public class GameController : MonoBehaviour
             whirl.SetActive(true);
             whirl.GetComponent<SpriteRenderer>().DOFade(0, 2f).OnComplete(() => { whirl.GetComponent<SpriteRenderer>().color = new Color(1, 1, 1, 1); whirl.SetActive(false); });
             List<BallDesc> ballsToRemove = new List<BallDesc>();
-            BallDesc temp;
-            foreach (var item in balldesc)
+            foreach (var temp in balldesc)
             {
-                temp = item;
                 // Every cell holds a BallDesc after newSetUp, so no null check is needed here.
                 if (temp.type > 0)
                 {
@@ -2152,10 +2141,8 @@ public class GameController : MonoBehaviour
 
     public BallDesc getBallDescFromGo(GameObject go)
     {
-        BallDesc temp;
-        foreach (var item in balldesc)
+        foreach (var temp in balldesc)
         {
-            temp = item;
             if (temp == null)
             {
                 continue;
@@ -2321,10 +2308,8 @@ public class GameController : MonoBehaviour
     private List<BallDesc> getAttachedBallDesc()
     {
         List<BallDesc> tempList = new List<BallDesc>();
-        BallDesc temp;
-        foreach (var item in balldesc)
+        foreach (var temp in balldesc)
         {
-            temp = item;
             if (temp == null || temp.go == null)
             {
                 continue;
@@ -2520,10 +2505,8 @@ public class GameController : MonoBehaviour
                     desc.type = -1;
                 }
             }
-            BallDesc temp;
-            foreach (var item in balldesc)
+            foreach (var temp in balldesc)
             {
-                temp = item;
                 if (temp == null)
                 {
                     continue;
@@ -2647,9 +2630,8 @@ public class GameController : MonoBehaviour
         }
         // The flood-fill flags are reset on every cell after each search. Otherwise the next
         // search would skip balls marked walked here.
-        foreach (var item in balldesc)
+        foreach (var temp in balldesc)
         {
-            BallDesc temp = item;
             if (temp == null)
             {
                 continue;
@@ -2696,10 +2678,8 @@ public class GameController : MonoBehaviour
     {
         // The colour table is rebuilt from scratch, so colours no longer on the board read as 0.
         currentColors = new int[200];
-        BallDesc temp;
-        foreach (var item in balldesc)
+        foreach (var temp in balldesc)
         {
-            temp = item;
             if (temp.type > 0 && currentColors[temp.type - 1] != temp.type)
             {
                 currentColors[temp.type - 1] = temp.type;
