@@ -6,7 +6,7 @@ using Newtonsoft.Json;
 
 public class IAPManager : MonoBehaviour
 {
-    private bool isInitiakuzed;
+    private bool isInitialized;
     public static IAPManager instance;
 
     private IAPProduct[] products;
@@ -47,7 +47,7 @@ public class IAPManager : MonoBehaviour
 
     void init()
     {
-        isInitiakuzed = InAppPurchasing.IsInitialized();
+        isInitialized = InAppPurchasing.IsInitialized();
         products = InAppPurchasing.GetAllIAPProducts();
     }
 

@@ -80,7 +80,7 @@ public class SelectLevelManager : MonoBehaviour
 			instance = this;
 		}
 		//限制画布比
-		if ((float)Screen.width / (float)Screen.height <= canvesAspect)
+		if ((float)Screen.width / Screen.height <= canvesAspect)
 		{
 			Camera.main.orthographicSize = standardScreenWidth / Camera.main.aspect;
 			canvas.GetComponent<AspectRatioFitter>().aspectMode = AspectRatioFitter.AspectMode.WidthControlsHeight;

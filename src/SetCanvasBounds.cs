@@ -91,7 +91,7 @@ public class SetCanvasBounds : MonoBehaviour {
     /// <summary>
     /// 判断RectTransform的拉伸
     /// </summary>
-    RectTransformModel judgemolde(RectTransform rect)
+    RectTransformModel judgeModel(RectTransform rect)
     {
         if (rect.anchorMax.x != rect.anchorMin.x)
         {

@@ -191,19 +191,19 @@ public class ShootBall : MonoBehaviour {
     /// </summary>
     float GetCenterAngularVelocityOnCollision(Vector2 shooterVelocity, Vector2 radius)
     {
-        int ni = 0;
-        int f1 = 0;
+        int levelSum = 0;
+        int levels = 0;
         int totalLevels = (GameController.Instance.CurrentTotalNumOfBall + 18) /6;
         for(int i = 1; i <= totalLevels; i++)
         {
-            ni += i;
-            if(ni > totalLevels)
+            levelSum += i;
+            if(levelSum > totalLevels)
             {
                 break;
             }
-            f1++;
+            levels++;
         }
-        Debug.Log($"radius : {radius.magnitude} levels : {f1}");
+        Debug.Log($"radius : {radius.magnitude} levels : {levels}");
        
         float angularVelocity = ( radius.x * shooterVelocity.y - radius.y * shooterVelocity.x );
 

@@ -253,17 +253,17 @@ public class UIController : MonoBehaviour
 	public void HideWins(string winName)
 	{
 		Debug.Log("hideWins.." + winName);
-		Transform win1  =  windows.Find( winName );
-		Transform win2  =  windows.Find(WindowName.FAIL );
+		Transform win  =  windows.Find( winName );
+		Transform failWin  =  windows.Find(WindowName.FAIL );
 		if( winName != "ResurrectionWin" )
 		{
-			PopWindowController.HideWins( mask,win1 );
+			PopWindowController.HideWins( mask,win );
 		}else
 		{
 			// Hiding the Resurrection window always swaps in the Fail window instead of closing
 			// the mask, and the flag tells the store flow which of the two to return to.
 			resurrectionWindowsHavsHided = true;
-			PopWindowController.ChangeWindow( mask,win2,win1 );
+			PopWindowController.ChangeWindow( mask,failWin,win );
 		}
 	}
 
@@ -294,8 +294,8 @@ public class UIController : MonoBehaviour
 	// 复活：失败界面点击复活按钮
 	IEnumerator ResurretionOnFail()
 	{
-		Transform win1  =  windows.Find("ResurrectionWin");
-		foreach (Transform item in win1) 
+		Transform win  =  windows.Find("ResurrectionWin");
+		foreach (Transform item in win) 
 		{
 			Vector2 posMin = item.GetComponent<RectTransform>().offsetMin;
 			posMin.x -= 1080;
