@@ -114,7 +114,7 @@ public static class GameScene
         for (int i = 1; i <= 4; i++) Inactive(Piece("Laser" + i, laser));
         Piece("DirectionArraw", Inactive(UI("Arraw", arraw, 0, 0, 0, 0).gameObject).transform);
 
-        // Tuning sliders (design job 22) and editor debug buttons (job 23).
+        // Tuning sliders and editor debug buttons.
         var dbg = UI("Debug", root, 0, 500, 1080, 400);
         var inertia = Slider("CenterInertia", dbg, 150, "中心惯量：", _ => gc.OnCenterInertiaChanged());
         var shooter = Slider("ShooterScale", dbg, 100, "子弹质量：", _ => gc.OnShooterMChanged());

@@ -4,7 +4,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 
-/// <summary>One short test a Game-scene job (jobs 11-20, 22 and 23), by typed commands on level 1
+/// <summary>The Game scene played by typed commands on level 1
 /// (fixed layout: 12 balls in a ring round the diamond, queue 1,2,3,1,2,3, core at rest turned 140 degrees).</summary>
 public class GameTests : HostTest
 {
@@ -55,7 +55,7 @@ public class GameTests : HostTest
     }
 
     [Fact]
-    public void Job11_LevelLayoutQueueAndStageStart()
+    public void LevelLayoutQueueAndStageStart()
     {
         StartLevel(1);
         var balls = Balls();
@@ -82,7 +82,7 @@ public class GameTests : HostTest
     }
 
     [Fact]
-    public void Job12_ShotsBounceOffWallsAndTheFifthHitDropsTheBall()
+    public void ShotsBounceOffWallsAndTheFifthHitDropsTheBall()
     {
         StartLevel(1);
         int mark = Mark();
@@ -107,7 +107,7 @@ public class GameTests : HostTest
     }
 
     [Fact]
-    public void Job13_MatchOfThreeCutOffBallsFallCountProgressAndStar()
+    public void MatchOfThreeCutOffBallsFallCountProgressAndStar()
     {
         StartLevel(1);
         Shoot(Up);  // colour 1 under a pair of 3s, outside the ring
@@ -141,7 +141,7 @@ public class GameTests : HostTest
     }
 
     [Fact]
-    public void Job14_EmptyQueueRefillsAndSendsSupplementBalls()
+    public void EmptyQueueRefillsAndSendsSupplementBalls()
     {
         StartLevel(1);
         for (int i = 0; i < 5; i++) Run("touch " + Up, "wait 1.5");
@@ -155,7 +155,7 @@ public class GameTests : HostTest
     }
 
     [Fact]
-    public void Job15_DangerWarningWhenTheCoreTurnsAFarBallToAWall()
+    public void DangerWarningWhenTheCoreTurnsAFarBallToAWall()
     {
         Chain();
         var far = Farthest();
@@ -171,7 +171,7 @@ public class GameTests : HostTest
     }
 
     [Fact]
-    public void Job16_WinOnTheDiamondSavesStarsRewardsAndGoesNext()
+    public void WinOnTheDiamondSavesStarsRewardsAndGoesNext()
     {
         PlayerPrefs.SetString("starNumOfLevels", "[1]");  // cleared before with one star
         ApplicationModel.GetStarNumOfLevels();
@@ -197,7 +197,7 @@ public class GameTests : HostTest
     }
 
     [Fact]
-    public void Job17_FailOnAWallThenReviveWithAnItem()
+    public void FailOnAWallThenReviveWithAnItem()
     {
         ApplicationModel.itemCount.resurectionCount = 1;
         FailOnTheRightWall();
@@ -222,7 +222,7 @@ public class GameTests : HostTest
     }
 
     [Fact]
-    public void Job17_FailWithoutItemsStoreAndTimeUpToTheFailWindow()
+    public void FailWithoutItemsStoreAndTimeUpToTheFailWindow()
     {
         FailOnTheRightWall();
         Run("wait 3");
@@ -248,7 +248,7 @@ public class GameTests : HostTest
     }
 
     [Fact]
-    public void Job18_LaserShowsItsPathWhileHeldAndShootsOnRelease()
+    public void LaserShowsItsPathWhileHeldAndShootsOnRelease()
     {
         ApplicationModel.itemCount.laserCount = 1;
         StartLevel(1);
@@ -273,7 +273,7 @@ public class GameTests : HostTest
     }
 
     [Fact]
-    public void Job19_InGameResurrectionButton()
+    public void InGameResurrectionButton()
     {
         ApplicationModel.itemCount.resurectionCount = 1;
         StartLevel(1);
@@ -291,7 +291,7 @@ public class GameTests : HostTest
     }
 
     [Fact]
-    public void Job20_PauseContinueRestartAndHome()
+    public void PauseContinueRestartAndHome()
     {
         StartLevel(1);
         Tap(UI + "Top/Pause");
@@ -321,7 +321,7 @@ public class GameTests : HostTest
     }
 
     [Fact]
-    public void Job22_TuningSlidersAreSavedAndShownOnTheNextLoad()
+    public void TuningSlidersAreSavedAndShownOnTheNextLoad()
     {
         StartLevel(1);
         Run("scroll " + UI + "Debug/CenterInertia 0.2", "scroll " + UI + "Debug/ShooterScale 0.2",
@@ -344,7 +344,7 @@ public class GameTests : HostTest
     }
 
     [Fact]
-    public void Job23_EditorDebugButtons()
+    public void EditorDebugButtons()
     {
         StartLevel(2);  // 30 balls
         Tap(UI + "Debug/Win2Stars");  // count to 40%: 18 fewer at once

@@ -160,7 +160,7 @@ public class GridRuleTests : HostTest
     {
         StartLevel(1);
         // newSetUp's empty cells carry row 0, col 0, so a flood entering one only reaches the grid's corner;
-        // with their own places the connection search must still stop at them (issue 6, slip 2).
+        // with their own places the connection search must still stop at them.
         if (placedEmptyCells)
             for (int r = 0; r < 41; r++)
                 for (int c = 0; c < 41; c++)

@@ -28,11 +28,11 @@ public abstract class MenuTest : HostTest
     protected static bool LoggedSince(int mark, string text) => Player.Log.Skip(mark).Any(l => l.Contains(text));
 }
 
-/// <summary>One short test a menu-side job (jobs 1-10 and 24), through the host's scenes.</summary>
+/// <summary>The menu scenes and the safe-area fit, played through the host's scenes.</summary>
 public class MenuTests : MenuTest
 {
     [Fact]
-    public void Job01_PlayOpensTheLevelMap()
+    public void PlayOpensTheLevelMap()
     {
         Run("wait 0.1", "tap Canvas/Play", "wait 2");
         Assert.Null(Find("Canvas/Play"));
@@ -47,7 +47,7 @@ public class MenuTests : MenuTest
     }
 
     [Fact]
-    public void Job02_TestSceneMovesAndClicks()
+    public void TestSceneMovesAndClicks()
     {
         Run("tap Canvas/Test", "wait 1", "tap Canvas/Move");
         var go = Find("Canvas/Go").GetComponent<RectTransform>();
@@ -59,7 +59,7 @@ public class MenuTests : MenuTest
     }
 
     [Fact]
-    public void Job03_MapShowsSavedProgress()
+    public void MapShowsSavedProgress()
     {
         Map("[3,2,1]", "{\"laserCount\":4,\"resurectionCount\":7}");
         Assert.True(Active(Lv + "1/stars/fills/Fill3"));
@@ -85,7 +85,7 @@ public class MenuTests : MenuTest
     }
 
     [Fact]
-    public void Job04_PickALevelIntoGame()
+    public void PickALevelIntoGame()
     {
         Map("[3,3]");
         Run("tap " + Lv + "2", "wait 1.5");
@@ -96,7 +96,7 @@ public class MenuTests : MenuTest
     }
 
     [Fact]
-    public void Job04_VipSwitchOpensLockedLevelsOnNextLoad()
+    public void VipSwitchOpensLockedLevelsOnNextLoad()
     {
         Map();
         Run("tap Canvas/Bottom/Vip", "tap " + Lv + "30");
@@ -109,7 +109,7 @@ public class MenuTests : MenuTest
     }
 
     [Fact]
-    public void Job05_ScrollStopsAtTheDividerMovesTheStarBadgeAndBringsTheMeteor()
+    public void ScrollStopsAtTheDividerMovesTheStarBadgeAndBringsTheMeteor()
     {
         Map();
         var badge = Find("Canvas/Map/TotalStars").transform;
@@ -139,7 +139,7 @@ public class MenuTests : MenuTest
     }
 
     [Fact]
-    public void Job06_SoundSwitchSilencesAndIsSaved()
+    public void SoundSwitchSilencesAndIsSaved()
     {
         Map();
         Run("tap Canvas/Bottom/Setting", "wait 1");
@@ -160,7 +160,7 @@ public class MenuTests : MenuTest
     }
 
     [Fact]
-    public void Job07_SettingAndStoreWindowsOpenAndClose()
+    public void SettingAndStoreWindowsOpenAndClose()
     {
         Map();
         Assert.Equal(-1080, PanelX(W + "Setting/Panel"));
@@ -185,7 +185,7 @@ public class MenuTests : MenuTest
     }
 
     [Fact]
-    public void Job08_PrizeWheelSpinGivesAnItem()
+    public void PrizeWheelSpinGivesAnItem()
     {
         Map();
         Assert.False(Active("Canvas/Bottom/NextGetItem/Text"));
@@ -213,7 +213,7 @@ public class MenuTests : MenuTest
     }
 
     [Fact]
-    public void Job08_PrizeWheelNotReadyShowsCountdownThenStore()
+    public void PrizeWheelNotReadyShowsCountdownThenStore()
     {
         Map(items: "{\"lastGetItemTime\":" + DateTime.Now.Ticks + "}");
         Assert.True(Active("Canvas/Bottom/NextGetItem/Text"));
@@ -230,7 +230,7 @@ public class MenuTests : MenuTest
     }
 
     [Fact]
-    public void Job09_StorePurchaseOnTheMap()
+    public void StorePurchaseOnTheMap()
     {
         Map();
         Run("tap Canvas/Bottom/Store", "wait 1", "tap " + W + "Store/Panel/Buy5");
@@ -251,7 +251,7 @@ public class MenuTests : MenuTest
     }
 
     [Fact]
-    public void Job09_StorePurchaseInTheGame()
+    public void StorePurchaseInTheGame()
     {
         const string G = "Canvas/GameObject/";
         Map();
@@ -271,7 +271,7 @@ public class MenuTests : MenuTest
     }
 
     [Fact]
-    public void Job10_LevelUpdateFromTheServer()
+    public void LevelUpdateFromTheServer()
     {
         var served = ApplicationModel.levels.Take(36).ToList();
         foreach (var level in served) level.startCnt = 9;
@@ -306,7 +306,7 @@ public class MenuTests : MenuTest
     }
 
     [Fact]
-    public void Job24_SafeAreaFitsTheGameUi()
+    public void SafeAreaFitsTheGameUi()
     {
         Environment.SetEnvironmentVariable("SAFE_AREA", "0 80 1080 1760");
         try { StartLevel(1); }
@@ -317,7 +317,7 @@ public class MenuTests : MenuTest
     }
 
     [Fact]
-    public void Job24_SafeAreaCustomOffsets()
+    public void SafeAreaCustomOffsets()
     {
         var rt = Build.UI("Safe", Build.Canvas("Root"), 0, 0, 500, 500);
         var b = rt.gameObject.AddComponent<SetCanvasBounds>();

@@ -5,7 +5,7 @@ using EasyMobile;
 using UnityEngine;
 using Xunit;
 
-/// <summary>Rules the menu-side jobs rest on: star gates and locks, item counts,
+/// <summary>Rules the menus rest on: star gates and locks, item counts,
 /// challenge padding, analytics id splitting, number parsing and first-happen time.</summary>
 public class RuleTests : MenuTest
 {
@@ -71,7 +71,7 @@ public class RuleTests : MenuTest
         Assert.Equal(ApplicationModel.levels.Count, ApplicationModel.challengeTimesOfLevels.Count);
     }
 
-    // Job 21: ids of laps/rings/cubes with three parts or more are split into gametype, gamemode and the rest.
+    // Ids of laps/rings/cubes with three parts or more are split into gametype, gamemode and the rest.
     [Theory]
     [InlineData("rings_easy_level_win", "level_win gametype=rings gamemode=easy")]
     [InlineData("cubes_x_a_b_c", "a_b_c gametype=cubes gamemode=x")]
